@@ -96,7 +96,7 @@ namespace UnityEngine
 
 		public T AddComponent<T> () where T : Component { return (T)AddComponent (typeof(T)); }
 
-		internal Component AddComponent (Type type)
+		public Component AddComponent (Type type)
 		{
 			var c = (Component)Activator.CreateInstance (type, true);
 			Attach (c);
