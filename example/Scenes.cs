@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The scenes, built in code as the host's part: only the objects the scripts look up or bind, with blank placeholder art.
-/// 0 title · 1 Battle · 2 village · 3 crypt · 4 islands · 6 fairy · 7 not a fairy (the scripts also load 5, 12, 13 and 14, which are empty).
+/// 0 title · 1 Battle · 2 village · 3 crypt · 4 islands · 6 fairy · 7 not a fairy · 8 lair (the scripts also load 5, 12, 13 and 14, which are empty).
 /// </summary>
 public static partial class Scenes
 {
