@@ -724,7 +724,7 @@ public class BattleMenu : MonoBehaviour
                 // A monster click commits a plain attack or any spell in modes 1, 3, 5 or 6.
                 if (choose == 0 || choose == 1 || choose == 3 || choose == 5 || choose == 6)
                 {
-                    if (choose == 0 || choose == 2)
+                    if (choose == 0 || choose == 1)
                     {
                         UnFlashMonsterBut(hit3.collider.GetComponent<Monster>().id);
                         FlashMonster(hit3.collider.GetComponent<Monster>().id);

@@ -118,7 +118,7 @@ public class Manager : MonoBehaviour
 			if (defendtype1 == 5 || defendtype2 == 5)
 				boost *= weakdamage;
 		}
-		return 1f;
+		return boost;
 	}
 
 	void Awake()
