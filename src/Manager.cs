@@ -269,7 +269,7 @@ public class Manager : MonoBehaviour
 			} else if (fairytype == 2) {
 				BattleMenu.battleMenu.Monsters [0].hp = 1f;
 				BattleMenu.battleMenu.Monsters [0].SendMessage ("Revive");
-				Destroy (BattleMenu.battleMenu.Monsters [0].GetComponent<FairyMonster> ());
+				Destroy (BattleMenu.battleMenu.Monsters [0].GetComponent<FairyForm2> ());
 				BattleMenu.battleMenu.Monsters [0].gameObject.AddComponent<FairyForm3> ();
 				BattleMenu.battleMenu.Monsters [0].GetComponent<SpriteRenderer> ().sprite = fairyform3;
 				BattleMenu.battleMenu.Monsters [0].mp = 0f;

@@ -460,13 +460,15 @@ public class Snakeboss: MonoBehaviour {
 					float timedif = Time.time - starttime;
 					
 					// Revives after 0.8 seconds, first slot 0 then slot 2, one per action; hp is
-					// set to 1 before Revive so the slot counts as alive.
+					// set to 1 and dead cleared before Revive so the slot counts as alive.
 					if (timedif > 0.8f) {
 						if (BattleMenu.battleMenu.Monsters[0].hp <= 0) {
 							BattleMenu.battleMenu.Monsters[0].hp = 1;
+							BattleMenu.battleMenu.Monsters[0].dead = false;
 							BattleMenu.battleMenu.Monsters[0].SendMessage("Revive");
 						} else if (BattleMenu.battleMenu.Monsters[2].hp <= 0) {
 							BattleMenu.battleMenu.Monsters[2].hp = 1;
+							BattleMenu.battleMenu.Monsters[2].dead = false;
 							BattleMenu.battleMenu.Monsters[2].SendMessage("Revive");
 						}
 						action = false;
