@@ -60,6 +60,7 @@ namespace UnityEngine
 
 	public class MeshRenderer : Renderer { }
 
+	/// <summary>Text a builder gives is there from the start; a change in play is written out.</summary>
 	public class TextMesh : Component
 	{
 		string shown = "";
@@ -71,7 +72,7 @@ namespace UnityEngine
 			{
 				if (value == shown) return;
 				shown = value;
-				Engine.Out.WriteLine ("[text] " + name + ": " + value);
+				if (!Scene.Building) Engine.Out.WriteLine ("[text] " + name + ": " + value);
 			}
 		}
 	}

@@ -16,6 +16,7 @@ namespace UnityEngine
 		internal static long frame;
 		/// <summary>Behaviours made while a scene is built or a hierarchy cloned: they wake together once it is whole.</summary>
 		static List<MonoBehaviour> batch;
+		internal static bool Building { get { return batch != null; } }
 		static readonly List<Object> doomed = new List<Object> ();
 		static readonly List<Coroutine> coroutines = new List<Coroutine> ();
 		static Dictionary<long, Collider2D[]> touching = new Dictionary<long, Collider2D[]> ();
