@@ -138,13 +138,6 @@ namespace UnityEngine
 
 		internal virtual Vector2 HalfSize { get { return new Vector2 (0f, 0f); } }
 
-		internal bool Contains (Vector2 p)
-		{
-			Vector3 c = transform.position;
-			Vector2 h = HalfSize;
-			return Math.Abs (p.x - c.x) <= h.x && Math.Abs (p.y - c.y) <= h.y;
-		}
-
 		internal bool Overlaps (Collider2D other)
 		{
 			Vector3 a = transform.position, b = other.transform.position;

@@ -87,13 +87,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		internal Component GetComponent (Type type)
-		{
-			foreach (Component c in components)
-				if (type.IsInstanceOfType (c) && !c.destroyed) return c;
-			return null;
-		}
-
 		public T AddComponent<T> () where T : Component { return (T)AddComponent (typeof(T)); }
 
 		public Component AddComponent (Type type)

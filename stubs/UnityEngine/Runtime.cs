@@ -14,11 +14,7 @@ namespace UnityEngine
 		public static float timeScale = 1f;
 	}
 
-	public enum KeyCode
-	{
-		Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
-	}
+	public enum KeyCode { Return = 13, Space = 32 }
 
 	/// <summary>What the player does, as the host sets it: axes held until changed, keys, clicks and text for one frame.</summary>
 	public static class Input
@@ -116,6 +112,5 @@ namespace UnityEngine
 		internal bool done;
 		internal double resumeAt = double.MinValue;
 		internal long resumeFrame;
-		internal Coroutine waitingFor;
 	}
 }

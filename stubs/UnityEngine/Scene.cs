@@ -303,7 +303,6 @@ namespace UnityEngine
 				return;
 			}
 			object current = co.routine.Current;
-			co.waitingFor = current as Coroutine;
 			co.resumeFrame = frame;
 			co.resumeAt = current is WaitForSeconds w ? Time.time + w.seconds : double.MinValue;
 		}
@@ -315,7 +314,7 @@ namespace UnityEngine
 			{
 				if (co.done) continue;
 				if (co.owner.destroyed || !co.owner.gameObject.live) { co.done = true; continue; }
-				bool ready = co.waitingFor != null ? co.waitingFor.done : frame > co.resumeFrame && Time.frameTime + 1E-06 >= co.resumeAt;
+				bool ready = frame > co.resumeFrame && Time.frameTime + 1E-06 >= co.resumeAt;
 				if (ready) Advance (co);
 			}
 			coroutines.RemoveAll (co => co.done);
