@@ -4,10 +4,13 @@ using UnityEngine;
 /// <summary>The prefabs: assets outside every scene, cloned by the scripts' Instantiate.</summary>
 public static partial class Scenes
 {
-	/// <summary>The Manager prefab: Manager and its AudioSource, holding the party, the baddies, the fairy forms and blastmaster.</summary>
+	static GameObject managerPrefab;
+
+	/// <summary>The Manager prefab, one asset for every map scene: Manager and its AudioSource, holding the party, the baddies, the fairy forms and blastmaster.</summary>
 	public static GameObject ManagerPrefab ()
 	{
-		GameObject go = Engine.Prefab (new GameObject ("Manager"));
+		if (managerPrefab) return managerPrefab;
+		GameObject go = managerPrefab = Engine.Prefab (new GameObject ("Manager"));
 		go.AddComponent<AudioSource> ();
 		Manager manager = go.AddComponent<Manager> ();
 		manager.Party = HeroPrefabs ();
