@@ -37,7 +37,7 @@ namespace UnityEngine
 		public int sortingOrder;
 		/// <summary>The material the host gives; shared by every clone until one asks for its own.</summary>
 		public Material sharedMaterial;
-		bool own;
+		internal bool own;
 
 		/// <summary>As in Unity, the first read gives this renderer a copy of its own.</summary>
 		public Material material

@@ -254,7 +254,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields (flags))
 					if (!f.IsInitOnly) f.SetValue (to, Remap (f.GetValue (from), map));
 			}
-			if (from is Renderer r) ((Renderer)to).sharedMaterial = r.sharedMaterial;
+			if (to is Renderer r) r.own = false;
 		}
 
 		static object Remap (object value, Dictionary<Object, Object> map)
