@@ -219,6 +219,7 @@ public class Badboar : MonoBehaviour
 	void DoAction() {
 		// Stops any other waitandaction coroutine so only one decision runs.
 		StopAllCoroutines ();
+		if (dead) { doingaction = false; return; }
 		actiontype = -1;
 		target = gameObject;
 		bool incoming = false;
@@ -278,8 +279,8 @@ public class Badboar : MonoBehaviour
 	}
 
 	void FixedUpdate() {
-		// A new wait starts only when idle and no wait is already running.
-		if (!doingaction && action != true) {
+		// A new wait starts only when alive, idle and no wait is already running.
+		if (!doingaction && action != true && !dead) {
 			StartCoroutine (waitandaction ());
 		}
 		// Dead boars rest offset and rotated 270°, and are pushed further down below.

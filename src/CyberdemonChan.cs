@@ -226,6 +226,7 @@ public class CyberdemonChan : MonoBehaviour {
 	void DoAction()
 	{
 		StopAllCoroutines();
+		if (dead || Livinglist().Count == 0) { doingaction = false; return; }
 		actiontype = -1;
 		target = gameObject;
 		bool TargetedComing = false;
@@ -269,7 +270,7 @@ public class CyberdemonChan : MonoBehaviour {
 		
 		// The target picked above is always replaced here. A monster takes the living party member
 		// whose index matches its id, or a random living one when the id is past the end.
-		// Livinglist must not be empty at this point.
+		// DoAction returns early when no hero stands, so the list is never empty here.
 		if (GetComponent<Monster>().id >= living.Count)
 		{
 			target = living[Random.Range(0,living.Count)].gameObject;
@@ -348,8 +349,8 @@ public class CyberdemonChan : MonoBehaviour {
 	void FixedUpdate () {
 		// waitandaction sets doingaction to true before its first yield, so only one wait
 		// coroutine starts. A new one starts only after StartAction clears doingaction and the
-		// action has finished.
-		if (!doingaction && !action)
+		// action has finished, and only while the monster is alive.
+		if (!doingaction && !action && !dead)
 		{
 			StartCoroutine(waitandaction());
 		}

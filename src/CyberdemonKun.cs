@@ -277,6 +277,7 @@ public class CyberdemonKun : MonoBehaviour {
     void DoAction()
     {
         StopAllCoroutines();
+        if (dead || Livinglist().Count == 0) { doingaction = false; return; }
         actiontype = -1;
         target = gameObject;
 
@@ -333,8 +334,8 @@ public class CyberdemonKun : MonoBehaviour {
         // of the living list, a random living character is used instead.
         if (GetComponent<Monster>().id >= livinglist.Count)
         {
-            // Random.Range with ints excludes the upper bound; an empty living list makes this
-            // index throw.
+            // Random.Range with ints excludes the upper bound; DoAction returns early when no
+            // hero stands, so the list is never empty here.
             target = livinglist[Random.Range(0, livinglist.Count)].gameObject;
         }
 
@@ -426,7 +427,7 @@ public class CyberdemonKun : MonoBehaviour {
     }
 
 	void FixedUpdate () {
-        if (!doingaction && !action)
+        if (!doingaction && !action && !dead)
         {
             StartCoroutine(waitandaction());
         }

@@ -245,6 +245,7 @@ public class FairyForm2 : MonoBehaviour
 	void DoAction()
 	{
 		StopAllCoroutines();
+		if(dead || Livinglist().Count == 0) { doingaction = false; return; }
 		actiontype = -1;
 		target = gameObject;
 		bool guard = false; 
@@ -277,8 +278,8 @@ public class FairyForm2 : MonoBehaviour
 			}	
 		}
 		
-		// The living-list choice replaces whatever target was picked above; it expects at least
-		// one living character, since index 0 is read otherwise.
+		// The living-list choice replaces whatever target was picked above; DoAction returns early
+		// when no character stands, so the list is never empty here.
 		List<Character> Charslxist = Livinglist();
 		
 		if(Charslxist.Count == 3)
@@ -380,9 +381,9 @@ public class FairyForm2 : MonoBehaviour
 	/// </summary>
 	void FixedUpdate () 
 	{
-		// doingaction stays true from coroutine start until StartAction clears it, so only one
-		// waitandaction runs at a time.
-		if(!doingaction && !action)
+		// doingaction stays true from coroutine start until StartAction (or DoAction's early
+		// return) clears it, so only one waitandaction runs at a time.
+		if(!doingaction && !action && !dead)
 		{
 			StartCoroutine(waitandaction());
 		}

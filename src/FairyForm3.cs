@@ -203,6 +203,7 @@ public class FairyForm3 : MonoBehaviour {
 	
 	void DoAction() {
 		StopAllCoroutines ();
+		if (dead || Livinglist ().Count==0) { doingaction=false; return; }
 		actiontype=-1;
 		target=gameObject;
 		bool guard=false;
@@ -231,7 +232,7 @@ public class FairyForm3 : MonoBehaviour {
 		List <Character>livinglist;
 		livinglist=Livinglist ();
 		// Overrides any target chosen above: the middle living character when three live, else the
-		// first; this throws when nobody is alive.
+		// first; DoAction returns early when no hero stands, so the list is never empty here.
 		target=livinglist.Count==3?livinglist[1].gameObject:livinglist[0].gameObject;
 		// With skill 0 every living character gets a blast, 1 MP spent and 1000000 damage each, so
 		// MP is reduced once per character, not once per cast.
@@ -292,9 +293,9 @@ public class FairyForm3 : MonoBehaviour {
 	}
 	
 	void FixedUpdate () {
-		// doingaction stays true after the first coroutine, since nothing shown resets it, so this
-		// starts waitandaction at most once per Start.
-		if (!doingaction && !action)
+		// doingaction stays true from coroutine start until StartAction or DoAction's early return
+		// clears it, so one waitandaction runs at a time; a dead fairy starts none.
+		if (!doingaction && !action && !dead)
 		StartCoroutine (waitandaction());
 		// Dead pose: lowered and rolled 270 degrees, though the dead branch at the end moves it
 		// further away.

@@ -283,6 +283,7 @@ public class FairyMonster : MonoBehaviour
 	void DoAction()
 	{
 		StopAllCoroutines();
+		if(dead || Livinglist().Count == 0) { doingaction = false; return; }
 		actiontype = -1;
 		target = gameObject;
 		
@@ -329,7 +330,8 @@ public class FairyMonster : MonoBehaviour
 		}
 		
 		// Overrides the lowest-HP target chosen above with a random living hero. Random.Range with
-		// ints excludes the top, so indices stay in range; an empty list would throw here.
+		// ints excludes the top, so indices stay in range; DoAction returns early when no hero
+		// stands, so the list is never empty here.
 		List<Character> T = Livinglist();
 		target = T[UnityEngine.Random.Range(0, T.Count)].gameObject;
 		
@@ -411,7 +413,7 @@ public class FairyMonster : MonoBehaviour
 	
 	void FixedUpdate()
 	{
-		if(!doingaction && !action)
+		if(!doingaction && !action && !dead)
 		{
 			StartCoroutine(waitandaction());
 		}

@@ -221,6 +221,7 @@ public class Ghostmon : MonoBehaviour {
 	/// </summary>
 	void DoAction(){
 		StopAllCoroutines ();
+		if (dead || Livinglist ().Count == 0) { doingaction = false; return; }
 
 		actiontype = -1;
 		target = gameObject;
@@ -322,7 +323,7 @@ public class Ghostmon : MonoBehaviour {
 	/// </summary>
 	void FixedUpdate () {
 
-		if (!doingaction && !action) {
+		if (!doingaction && !action && !dead) {
 			StartCoroutine( waitandaction() );
 		}
 

@@ -237,6 +237,7 @@ public class Hellhound : MonoBehaviour
     {
         // Stops the running waitandaction coroutine so it cannot call DoAction twice.
         StopAllCoroutines();
+        if (dead || Livinglist().Count == 0) { doingaction = false; return; }
         actiontype = -1;
         target = gameObject;
         bool guarded = false;
@@ -279,8 +280,8 @@ public class Hellhound : MonoBehaviour
             GetComponent<Monster>().ReduceMP(abilitycosts[0]);
         }
 
-        // Overrides any target picked above with a random living party member; throws if none are
-        // alive, since Random.Range(0, 0) gives 0 on an empty list.
+        // Overrides any target picked above with a random living party member; DoAction returns
+        // early when none is alive, so the list is never empty here.
         List<Character> x = Livinglist();
         target = x[Random.Range(0, x.Count)].gameObject;
         print(actiontype + " chosen with target " + target.name);
@@ -349,8 +350,8 @@ public class Hellhound : MonoBehaviour
     }
     void FixedUpdate()
     {
-        // Starts the idle wait only when neither a wait nor a move is active.
-        if (!doingaction && !action)
+        // Starts the idle wait only when alive and neither a wait nor a move is active.
+        if (!doingaction && !action && !dead)
         {
             StartCoroutine(waitandaction());
         }

@@ -202,6 +202,7 @@ public class Sarcophagus : MonoBehaviour {
 	
 	private void DoAction () {
 		StopAllCoroutines();
+		if (dead || Livinglist().Count == 0) { doingaction = false; return; }
 		actiontype = -1;
 		target = this.gameObject;
 		
@@ -240,8 +241,8 @@ public class Sarcophagus : MonoBehaviour {
 		}
 		
 		// Whatever the choice above, the target is picked again here. An id inside the living
-		// count picks that hero, otherwise a random living one. An empty living list would throw
-		// in either case.
+		// count picks that hero, otherwise a random living one. DoAction returns early when no
+		// hero stands, so the living list is never empty here.
 		List<Character> livinglist = Livinglist();
 		if (GetComponent<Monster>().id >= livinglist.Count) {
 			target = livinglist[Random.Range (0,livinglist.Count)].gameObject;
@@ -308,10 +309,10 @@ public class Sarcophagus : MonoBehaviour {
 	}
 	
 	private void FixedUpdate () {
-		// A new wait coroutine starts only when none is running and no action is active. DoAction
-		// calls StopAllCoroutines before choosing.
+		// A new wait coroutine starts only when none is running, no action is active and the unit
+		// is alive. DoAction calls StopAllCoroutines before choosing.
 		if (!doingaction) {
-			if (!action) {
+			if (!action && !dead) {
 				StartCoroutine(waitandaction());
 			}
 		}

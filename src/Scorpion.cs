@@ -178,6 +178,7 @@ class Scorpion : MonoBehaviour {
   void DoAction() {
     // Stops the waiting coroutine so it cannot fire DoAction a second time.
     StopAllCoroutines();
+    if (dead || Livinglist().Count == 0) { doingaction = false; return; }
     actiontype = -1;
     target = gameObject;
     var isrep = false;
@@ -208,8 +209,8 @@ class Scorpion : MonoBehaviour {
     }
     var y = Livinglist();
 
-    // When the monster id is past the living-hero count a random living hero is picked instead; an
-    // empty living list makes Random.Range(0, 0) return 0 and the index throw.
+    // When the monster id is past the living-hero count a random living hero is picked instead;
+    // DoAction returns early when no hero stands, so the list is never empty here.
     if (GetComponent<Monster>().id >= y.Count) {
       target = y[Random.Range(0, y.Count)].gameObject;
     } else {
@@ -264,7 +265,7 @@ class Scorpion : MonoBehaviour {
 
   void FixedUpdate() {
     // ANIMATIONS
-    if (!doingaction && !action) StartCoroutine(waitandaction());
+    if (!doingaction && !action && !dead) StartCoroutine(waitandaction());
     // Defaults for the dead pose; the branches below overwrite them only while alive, and the dead
     // check further down overrides the position again.
     var targetvec = dead ? startpos + new Vector3(1, -2, 0) : startpos;

@@ -197,6 +197,7 @@ public class Snake : MonoBehaviour {
 
 	void DoAction(){
 		StopAllCoroutines();
+		if (dead || Livinglist().Count == 0){ doingaction = false; return; }
 		actiontype = -1;
 		target = gameObject;
 		bool defend = false;
@@ -293,8 +294,8 @@ public class Snake : MonoBehaviour {
     {
 		// StartCoroutine runs up to the first yield straight away, so doingaction is already true
 		// by the next step and only one wait runs. StartAction clears it, which lets the next idle
-		// step start another.
-		if (doingaction == false && action == false){
+		// step of a living fighter start another.
+		if (doingaction == false && action == false && dead == false){
 			StartCoroutine(waitandaction());
 		}
 

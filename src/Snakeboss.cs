@@ -220,6 +220,7 @@ public class Snakeboss: MonoBehaviour {
 
 		// Stops the wait coroutine that called this, and any other running on this component.
 		StopAllCoroutines();
+		if (dead || Livinglist ().Count == 0) { doingaction = false; return; }
 
 		actiontype = -1;
 		target = gameObject;
@@ -275,8 +276,8 @@ public class Snakeboss: MonoBehaviour {
 		List<Character> livingchars = Livinglist ();
 		
 		// Overrides the lowest-hp target chosen above: the monster id picks a living hero by
-		// index, falling back to a random one when the id is past the end. Livinglist must not be
-		// empty here or Random.Range(0,0) indexes past the list.
+		// index, falling back to a random one when the id is past the end. DoAction returns early
+		// when no hero stands, so the list is never empty here.
 		if (GetComponent<Monster>().id >= livingchars.Count) {
 			target = livingchars[Random.Range(0,livingchars.Count)].gameObject;
 		} else {
@@ -354,7 +355,7 @@ public class Snakeboss: MonoBehaviour {
 		// Both flags must be false or a second wait coroutine would start every physics step;
 		// waitandaction sets doingaction and never clears it, so this only starts one while
 		// doingaction stays false.
-		if (!doingaction && !action) {
+		if (!doingaction && !action && !dead) {
 			StartCoroutine(waitandaction());
 		}
 		

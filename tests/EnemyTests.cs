@@ -42,6 +42,17 @@ public class EnemyTests
 	}
 
 	[Fact]
+	public void AFallenMonsterTakesNoMoreTurns ()
+	{
+		// A fallen monster's MP shows full, which would pay for the Sarcophagus's cloud.
+		var play = Battle (3, null, 6, 6).Do ("run 10");
+		BattleMenu.battleMenu.Monsters [0].Damage (0, 10f, false);
+		play.Do ("run 300");
+		Assert.Null (Engine.Find ("bacteria(Clone)"));
+		play.NoErrors ();
+	}
+
+	[Fact]
 	public void TheSnakebossRaisesAFallenMinionWhoCountsAsStandingAgain ()
 	{
 		var play = Battle (3, "Ghost3");
