@@ -307,8 +307,8 @@ public class CyberdemonChan : MonoBehaviour {
 	
 	/// <summary>
 	/// The wait is 60 to 79 ticks of 0.05 s, which is 3.0 to 3.95 s. In half the runs (guarddown
-	/// false), if MP is short or HP is below 0.25, an attack landing about 0.3 s from now jumps the
-	/// counter to 40. That cuts the remaining wait, so the monster reacts sooner.
+	/// false), if MP is short or HP is below 0.25, an attack landing about 0.3 s from now ends the
+	/// wait at once, so the monster reacts sooner.
 	/// </summary>
 	IEnumerator waitandaction()
 	{
@@ -326,7 +326,7 @@ public class CyberdemonChan : MonoBehaviour {
 					{
 						if (Mathf.Abs(Time.time+0.3f - blah.time) < 0.1f)
 						{
-							i = 40;
+							i = waittime;
 							break;
 						}
 					}

@@ -348,15 +348,15 @@ public class FairyForm2 : MonoBehaviour
 			yield return new WaitForSeconds(0.05f);
 			if(guarddown == false)
 			{
-				// With low MP or HP under 0.25, an attack landing about 0.3 seconds ahead jumps
-				// the counter to 40, cutting the wait to the remaining 17 ticks.
+				// With low MP or HP under 0.25, an attack landing about 0.3 seconds ahead ends
+				// the wait at once.
 				if(GetComponent<Monster>().mp < abilitycosts[0] || GetComponent<Monster>().hp<0.25f)
 				{
 					foreach(AttackNotification n in attacks)
 					{
 						if(Mathf.Abs(Time.time+0.3f-n.time)<0.1f)
 						{
-							i = 40;
+							i = waittime;
 							break;
 						}
 					}	

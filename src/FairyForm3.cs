@@ -268,14 +268,13 @@ public class FairyForm3 : MonoBehaviour {
 		for (int i=0;i<waittime;i++) {
 			yield return new WaitForSeconds(0.05f);
 			// Half the time (guarddown nonzero), when low on MP or below 0.25 HP, a hit due in
-			// about 0.3s cuts the wait to the remaining ticks after i=40.
+			// about 0.3s ends the wait at once.
 			if (guarddown!=0) {
 				if (GetComponent<Monster>().mp<abilitycosts[0] || GetComponent<Monster>().hp<0.25f) {
 					foreach (AttackNotification j in attacks) {
 						if (Mathf.Abs(Time.time+0.3f-j.time)<0.1f) {
-							// Setting i to 40 skips ahead; the loop's own i++ makes the next index
-							// 41.
-							i=40;
+							// Setting i to waittime ends the loop, so DoAction runs at once.
+							i=waittime;
 							break;
 						}
 					}

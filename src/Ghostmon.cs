@@ -300,13 +300,12 @@ public class Ghostmon : MonoBehaviour {
 		for (int i = 0; i < waittime; i++) {
 			yield return new WaitForSeconds (0.05f);
 			// With the guard up, and when low on MP or below 0.25 HP, an attack landing about 0.3
-			// s ahead jumps the counter to 40. Only the remaining waittime - 41 ticks then run, so
-			// the creature reacts sooner.
+			// s ahead ends the wait at once, so the creature reacts sooner.
 			if (!guarddown) {
 				if (GetComponent<Monster> ().mp < abilitycosts [0] || GetComponent<Monster>().hp < 0.25f) {
 					foreach (AttackNotification blah in attacks) {
 						if ((Mathf.Abs ((Time.time + 0.3f) - blah.time) < 0.1f)) {
-							i = 40;
+							i = waittime;
 							break;
 						}
 					}

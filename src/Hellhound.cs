@@ -329,9 +329,8 @@ public class Hellhound : MonoBehaviour
                     {
                         if (Mathf.Abs(Time.time + 0.3f - notif.time) < 0.1f)
                         {
-                            // Jumps the counter to 40, cutting the wait short by about 17 ticks
-                            // instead of acting at once.
-                            i = 40;
+                            // Jumps the counter to waittime, so the wait ends at once.
+                            i = waittime;
                             break;
                         }
                     }

@@ -290,9 +290,9 @@ public class Sarcophagus : MonoBehaviour {
 				if (GetComponent<Monster>().mp < abilitycosts[0] || GetComponent<Monster>().hp < 0.25f) {
 					foreach (AttackNotification blah in attacks) {
 						if (Mathf.Abs (Time.time + 0.3f /* Reaction time */ - blah.time) < 0.1f) {
-							// Setting i to 40 skips ahead, so about 17 steps (0.85 seconds) remain
-							// before DoAction runs.
-							i = 40;
+							// Setting i to waittime ends the wait at once, so DoAction runs
+							// straight away.
+							i = waittime;
 							break;
 						}
 					}

@@ -253,9 +253,9 @@ class Scorpion : MonoBehaviour {
             GetComponent<Monster>().hp < 0.25f) {
           foreach (var blah in attacks)
             if (Mathf.Abs(Time.time + 0.3f - blah.time) < 0.1f) {
-              // Jumps the loop counter forward so the wait ends early when an incoming attack
-              // lands about 0.3 s from now; values of i already past 40 are unaffected.
-              i = 40;
+              // Sets the loop counter to waittime so the wait ends at once when an incoming
+              // attack lands about 0.3 s from now.
+              i = waittime;
               break;
             }
         }

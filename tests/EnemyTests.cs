@@ -64,16 +64,19 @@ public class EnemyTests
 		play.NoErrors ();
 	}
 
-	[Fact]
-	public void AnEnemyBracesWhenAHerosNotifiedHitIsDue ()
+	/// <summary>The snake's short wait, and the scorpion's long one, which a due hit ends at once.</summary>
+	[Theory]
+	[InlineData (8, "Snake(Clone)")]
+	[InlineData (7, "Scorpion(Clone)")]
+	public void AnEnemyBracesWhenAHerosNotifiedHitIsDue (int baddie, string name)
 	{
-		var play = Battle (3, null, 8);
+		var play = Battle (3, null, baddie);
 		Monster snake = BattleMenu.battleMenu.Monsters [0];
 		float least = 1f;
-		// The snake braces only when its turn comes while the hit is due, so the bear attacks until it does.
+		// The enemy braces only when its turn comes while the hit is due, so the bear attacks until it does.
 		for (int i = 0; i < 10 && least == 1f; i++)
 		{
-			play.Do ("click BearAttack\nclick Snake(Clone)");
+			play.Do ("click BearAttack\nclick " + name);
 			for (int f = 0; f < 40; f++)
 			{
 				play.Do ("run 1");
