@@ -445,54 +445,54 @@ public class CyberdemonChan : MonoBehaviour {
 				{
 					pos -= 1.2f;
 				}
-				// DamageAll pulses at 0.2, 0.4, 0.6, 0.8 and 1.0 s. Each short window after a
-				// pulse clears damagedealt so the next pulse can fire.
-				if (pos > 0.2f && !damagedealt)
+				// DamageAll pulses at 0.2, 0.4, 0.6, 0.8 and 1.0 s, each hitting once in the 0.1 s
+				// after it. The next 0.1 s window clears damagedealt to re-arm the next pulse.
+				if (pos > 0.2f && pos < 0.3f && !damagedealt)
 				{
 					damagedealt = true;
 					DamageAll();
 				}
-				if (pos > 0.22f && pos < 0.3f)
+				if (pos > 0.3f && pos < 0.4f)
 				{
 					damagedealt = false;
 				}
 				
-				if (pos > 0.4f && !damagedealt)
+				if (pos > 0.4f && pos < 0.5f && !damagedealt)
 				{
 					damagedealt = true;
 					DamageAll();
 				}
-				if (pos > 0.42f && pos < 0.5f)
+				if (pos > 0.5f && pos < 0.6f)
 				{
 					damagedealt = false;
 				}
 				
-				if (pos > 0.6f && !damagedealt)
+				if (pos > 0.6f && pos < 0.7f && !damagedealt)
 				{
 					damagedealt = true;
 					DamageAll();
 				}
-				if (pos > 0.62f && pos < 0.7f)
+				if (pos > 0.7f && pos < 0.8f)
 				{
 					damagedealt = false;
 				}
 				
-				if (pos > 0.8f && !damagedealt)
+				if (pos > 0.8f && pos < 0.9f && !damagedealt)
 				{
 					damagedealt = true;
 					DamageAll();
 				}
-				if (pos > 0.82f && pos < 0.9f)
+				if (pos > 0.9f && pos < 1.0f)
 				{
 					damagedealt = false;
 				}
 				
-				if (pos > 1.0f && !damagedealt)
+				if (pos > 1.0f && pos < 1.1f && !damagedealt)
 				{
 					damagedealt = true;
 					DamageAll();
 				}
-				if (pos > 1.02f && pos < 1.1f)
+				if (pos > 1.1f && pos < 1.2f)
 				{
 					damagedealt = false;
 				}

@@ -493,54 +493,54 @@ public class FairyForm2 : MonoBehaviour
 					time -= 1.2f;
 				}
 
-				// Each hit fires once and the flag is cleared in the short gap after it, rearming
-				// the next hit.
-				if(time > 0.2f && damagedealt == false)
+				// Each hit fires once inside its 0.1 s window, and the 0.1 s window after it clears
+				// the flag, rearming the next hit.
+				if(time > 0.2f && time < 0.3f && damagedealt == false)
 				{
 					damagedealt = true;
 					DamageAll();
 				}
-				if(time > 0.22f && time < 0.3f)
+				if(time > 0.3f && time < 0.4f)
 				{
 					damagedealt = false;
 				}
 				
-				if(time > 0.4f && damagedealt == false)
+				if(time > 0.4f && time < 0.5f && damagedealt == false)
 				{
 					damagedealt = true;
 					DamageAll();
 				}
-				if(time > 0.42f && time < 0.5f)
+				if(time > 0.5f && time < 0.6f)
 				{
 					damagedealt = false;
 				}
 				
-				if(time > 0.6f && damagedealt == false)
+				if(time > 0.6f && time < 0.7f && damagedealt == false)
 				{
 					damagedealt = true;
 					DamageAll();
 				}
-				if(time > 0.62f && time < 0.7f)
+				if(time > 0.7f && time < 0.8f)
 				{
 					damagedealt = false;
 				}
 				
-				if(time > 0.8f && damagedealt == false)
+				if(time > 0.8f && time < 0.9f && damagedealt == false)
 				{
 					damagedealt = true;
 					DamageAll();
 				}
-				if(time > 0.82f && time < 0.9f)
+				if(time > 0.9f && time < 1f)
 				{
 					damagedealt = false;
 				}
 				
-				if(time > 1f && damagedealt == false)
+				if(time > 1f && time < 1.1f && damagedealt == false)
 				{
 					damagedealt = true;
 					DamageAll();
 				}
-				if(time > 1.02f && time < 1.1f)
+				if(time > 1.1f && time < 1.2f)
 				{
 					damagedealt = false;
 				}

@@ -382,48 +382,48 @@ public class FairyForm3 : MonoBehaviour {
 					angle-=1.2f;
 				}
 				
-				// Six hits at 0.2s steps from 0.2 to 1.0; each window from +0.02 to +0.1 re-arms
-				// damagedealt for the next hit.
-				if (angle>0.2f && !damagedealt) {
+				// Hits at 0.2s steps from 0.2 to 1.0, each once inside its 0.1s window (the last two
+				// checks share 1.0); the 0.1s window after each re-arms damagedealt for the next hit.
+				if (angle>0.2f && angle<0.2f+0.1f && !damagedealt) {
 					damagedealt=true;
 					DamageAll ();
 				}
-				if (angle>0.2f+0.02f && angle<0.2f+0.1f) {
+				if (angle>0.2f+0.1f && angle<0.2f+0.2f) {
 					damagedealt=false;
 				}
-				if (angle>0.2f+0.2f && !damagedealt) {
+				if (angle>0.2f+0.2f && angle<0.2f+0.3f && !damagedealt) {
 					damagedealt=true;
 					DamageAll ();
 				}
-				if (angle>0.2f+0.2f+0.02f && angle<0.2f+0.2f+0.1f) {
+				if (angle>0.2f+0.2f+0.1f && angle<0.2f+0.2f+0.2f) {
 					damagedealt=false;
 				}
-				if (angle>0.2f+0.4f && !damagedealt) {
+				if (angle>0.2f+0.4f && angle<0.2f+0.5f && !damagedealt) {
 					damagedealt=true;
 					DamageAll ();
 				}
-				if (angle>0.2f+0.4f+0.02f && angle<0.2f+0.4f+0.1f) {
+				if (angle>0.2f+0.4f+0.1f && angle<0.2f+0.4f+0.2f) {
 					damagedealt=false;
 				}
-				if (angle>0.2f+0.6f && !damagedealt) {
+				if (angle>0.2f+0.6f && angle<0.2f+0.7f && !damagedealt) {
 					damagedealt=true;
 					DamageAll ();
 				}
-				if (angle>0.2f+0.6f+0.02f && angle<0.2f+0.6f+0.1f) {
+				if (angle>0.2f+0.6f+0.1f && angle<0.2f+0.6f+0.2f) {
 					damagedealt=false;
 				}
-				if (angle>0.2f+0.8f && !damagedealt) {
+				if (angle>0.2f+0.8f && angle<0.2f+0.9f && !damagedealt) {
 					damagedealt=true;
 					DamageAll ();
 				}
-				if (angle>0.2f+0.8f+0.02f && angle<0.2f+0.8f+0.1f) {
+				if (angle>0.2f+0.8f+0.1f && angle<0.2f+0.8f+0.2f) {
 					damagedealt=false;
 				}
-				if (angle>1 && !damagedealt) {
+				if (angle>1 && angle<1+0.1f && !damagedealt) {
 					damagedealt=true;
 					DamageAll ();
 				}
-				if (angle>1+0.02f && angle<1+0.1f) {
+				if (angle>1+0.1f && angle<1+0.2f) {
 					damagedealt=false;
 				}
 				if (angle>1.8f)

@@ -449,49 +449,50 @@ public class Hellhound : MonoBehaviour
                 {
                     t = t - 1.2f;
                 }
-                // Five hits at 0.2 s steps; each resets in the gap after it so the next can fire.
-                if (t > 0.2f && !damagedealt)
+                // Five hits at 0.2 s steps, each once in its 0.1 s window; the window after it
+                // re-arms the next.
+                if (t > 0.2f && t < 0.3f && !damagedealt)
                 {
                     damagedealt = true;
                     DamageAll();
                 }
-                if (t > 0.22f && t < 0.3f)
+                if (t > 0.3f && t < 0.4f)
                 {
                     damagedealt = false;
                 }
-                if (t > 0.4f && !damagedealt)
+                if (t > 0.4f && t < 0.5f && !damagedealt)
                 {
                     damagedealt = true;
                     DamageAll();
                 }
-                if (t > 0.42f && t < 0.5f)
+                if (t > 0.5f && t < 0.6f)
                 {
                     damagedealt = false;
                 }
-                if (t > 0.6f && !damagedealt)
+                if (t > 0.6f && t < 0.7f && !damagedealt)
                 {
                     damagedealt = true;
                     DamageAll();
                 }
-                if (t > 0.62f && t < 0.7f)
+                if (t > 0.7f && t < 0.8f)
                 {
                     damagedealt = false;
                 }
-                if (t > 0.8f && !damagedealt)
+                if (t > 0.8f && t < 0.9f && !damagedealt)
                 {
                     damagedealt = true;
                     DamageAll();
                 }
-                if (t > 0.82f && t < 0.9f)
+                if (t > 0.9f && t < 1.0f)
                 {
                     damagedealt = false;
                 }
-                if (t > 1.0f && !damagedealt)
+                if (t > 1.0f && t < 1.1f && !damagedealt)
                 {
                     damagedealt = true;
                     DamageAll();
                 }
-                if (t > 1.02f && t < 1.1f)
+                if (t > 1.1f && t < 1.2f)
                 {
                     damagedealt = false;
                 }

@@ -394,34 +394,34 @@ public class Sarcophagus : MonoBehaviour {
 					}
 					
 					
-					if (timer > 0.2f && !damagedealt) {
+					if (timer > 0.2f && timer < 0.3f && !damagedealt) {
 						damagedealt = true;
 						DamageAll ();
-					} if (timer > 0.22f && timer < 0.3f) {
+					} if (timer > 0.3f && timer < 0.4f) {
 						damagedealt = false;
 					}
-					if (timer > 0.4f && !damagedealt) {
+					if (timer > 0.4f && timer < 0.5f && !damagedealt) {
 						damagedealt = true;
 						DamageAll ();
-					} if (timer > 0.42f && timer < 0.5f) {
+					} if (timer > 0.5f && timer < 0.6f) {
 						damagedealt = false;
 					}
-					if (timer > 0.6f && !damagedealt) {
+					if (timer > 0.6f && timer < 0.7f && !damagedealt) {
 						damagedealt = true;
 						DamageAll ();
-					} if (timer > 0.62f && timer < 0.7f) {
+					} if (timer > 0.7f && timer < 0.8f) {
 						damagedealt = false;
 					}
-					if (timer > 0.8f && !damagedealt) {
+					if (timer > 0.8f && timer < 0.9f && !damagedealt) {
 						damagedealt = true;
 						DamageAll ();
-					} if (timer > 0.82f && timer < 0.9f) {
+					} if (timer > 0.9f && timer < 1f) {
 						damagedealt = false;
 					}
-					if (timer > 1f && !damagedealt) {
+					if (timer > 1f && timer < 1.1f && !damagedealt) {
 						damagedealt = true;
 						DamageAll ();
-					} if (timer > 1.02f && timer < 1.1f) {
+					} if (timer > 1.1f && timer < 1.2f) {
 						damagedealt = false;
 					}
 					

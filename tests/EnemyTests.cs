@@ -41,6 +41,27 @@ public class EnemyTests
 		play.NoErrors ();
 	}
 
+	/// <summary>With full MP the tornado comes first: five pulses, folded once, each hitting the party once.</summary>
+	[Theory]
+	[InlineData (1)]
+	[InlineData (5)]
+	[InlineData (6)]
+	public void ATornadoHitsThePartyOnceAPulse (int baddie)
+	{
+		var play = Battle (3, null, baddie);
+		BattleMenu menu = BattleMenu.battleMenu;
+		menu.Monsters [0].mp = 1f;
+		int hits = 0;
+		for (int f = 0; f < 450; f++)
+		{
+			float hp = menu.hp1 + menu.hp2 + menu.hp3;
+			play.Do ("run 1");
+			if (menu.hp1 + menu.hp2 + menu.hp3 < hp) hits++;
+		}
+		Assert.Equal (10, hits);
+		play.NoErrors ();
+	}
+
 	[Fact]
 	public void AFallenMonsterTakesNoMoreTurns ()
 	{
