@@ -471,10 +471,10 @@ public class Badboar : MonoBehaviour
 					actiontype = 41;
 					Hamdemic ();
 					anchorpointend = transform.position;
-					starttime = Time.time;
-					// Computed straight after starttime is reset, so this is always 0; it becomes
-					// phase 41's z tilt.
+					// Computed before starttime is reset, so it keeps the tilt reached at the
+					// switch; it becomes phase 41's z tilt.
 					timedifference = -10*Mathf.Sin ( (Time.time - starttime) * speed*speedfactor);
+					starttime = Time.time;
 					damagedealt = false;
 				}
 				finalposval = anchorpointstart + new Vector3(deltapos.x*thesine, deltapos.y + 1.5f*Mathf.Abs(Mathf.Sin ((Time.time-starttime)*speed*2*speedfactor)));

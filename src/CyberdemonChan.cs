@@ -647,8 +647,8 @@ public class CyberdemonChan : MonoBehaviour {
 					actiontype = 41;
 					Hamdemic();
 					anchorpointend = transform.position;
-					starttime = Time.time;
 					timedifference = -10*Mathf.Sin((Time.time - starttime)*speed*multiplier);
+					starttime = Time.time;
 					damagedealt = false;
 				}
 				endpos = anchorpointstart + new Vector3(towards.x * pos,towards.y + (1.5f)*Mathf.Abs(Mathf.Sin((Time.time - starttime)*speed*2*multiplier)));

@@ -564,6 +564,7 @@ public class CyberdemonKun : MonoBehaviour {
                     
                     Seismic();
                     actiontype = 12;
+                    starttime = Time.time;
 
                 }
 
@@ -758,9 +759,9 @@ public class CyberdemonKun : MonoBehaviour {
                     actiontype = 41;
                     Hamdemic();
                     anchorpointend = transform.position;
-                    starttime = Time.time;
                     // Stores a tilt angle here, not a time; phase 41 uses it as its z rotation.
                     timedifference = (-10 * Mathf.Sin((Time.time - starttime) * speed * modspeed));
+                    starttime = Time.time;
                     damagedealt = false;
                 }
 

@@ -705,8 +705,8 @@ public class FairyForm2 : MonoBehaviour
 					actiontype = 41;
 					Hamdemic();
 					anchorpointend = transform.position;
-					starttime = Time.time;
 					timedifference = -10*Mathf.Sin((Time.time-starttime)*(speed)*speedIncreaseFactor);
+					starttime = Time.time;
 					damagedealt = false;
 				}
 				

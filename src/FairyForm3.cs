@@ -550,10 +550,10 @@ public class FairyForm3 : MonoBehaviour {
 					actiontype=41;
 					Hamdemic ();
 					anchorpointend=transform.position;
-					starttime=Time.time;
-					// starttime was just set to now, so this is always 0; in state 41 it is used
-					// as the roll angle.
+					// Taken before starttime is reset, so it keeps the tilt reached at the switch; in
+					// state 41 it is used as the roll angle.
 					timedifference=-10*Mathf.Sin ((Time.time-starttime)*speed*speed2);
+					starttime=Time.time;
 					damagedealt=false;
 				}
 				temppos=anchorpointstart+new Vector3(diff.x*angle2,diff.y+1.5f*Mathf.Abs(Mathf.Sin ((Time.time-starttime)*speed*2*speed2)));

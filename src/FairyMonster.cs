@@ -556,6 +556,7 @@ public class FairyMonster : MonoBehaviour
 				{
 					Seismic();
 					actiontype = 12;
+					starttime = Time.time;
 				}
 				
 				destination = anchorpointstart + 
@@ -751,10 +752,10 @@ public class FairyMonster : MonoBehaviour
 					actiontype = 41;
 					Hamdemic();
 					anchorpointend = transform.position;
-					starttime = Time.time;
-					// starttime was just set to now, so this sine is of 0 and timedifference
-					// becomes 0, which is used as the z tilt in phase 41.
+					// Taken before starttime is reset, so timedifference keeps the tilt reached at
+					// the switch, which is used as the z tilt in phase 41.
 					timedifference = -10f*Mathf.Sin((Time.time - starttime)*speed*speeds);
+					starttime = Time.time;
 					damagedealt = false;
 				}
 				

@@ -415,6 +415,7 @@ public class Ghostmon : MonoBehaviour {
 			if(dT > 0.95f){
 				Seismic ();
 				actiontype = 12;
+				starttime = Time.time;
 			}
 			ToGo = anchorpointstart + new Vector3 (V.x * dT, V.y*(Time.time-starttime) + 4f*Mathf.Abs(Mathf.Sin ((Time.time - starttime) * speed*2*S)), V.z * dT);
 			toturn = Quaternion.Euler(0f,deg,35f*Mathf.Sin((Time.time-starttime)*speed*S));
@@ -542,8 +543,8 @@ public class Ghostmon : MonoBehaviour {
 					actiontype = 41;
 					Hamdemic ();
 					anchorpointend = transform.position;
-					starttime = Time.time;
 					timedifference = -10f * Mathf.Sin ((Time.time - starttime) * speed * S);
+					starttime = Time.time;
 					damagedealt = false;
 				}
 				ToGo = anchorpointstart + new Vector3 (V.x * z, V.y + 1.5f * Mathf.Abs (Mathf.Sin ((Time.time - starttime) * speed * 2f * S)));

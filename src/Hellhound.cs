@@ -652,9 +652,9 @@ public class Hellhound : MonoBehaviour
                     actiontype = 41;
                     Hamdemic();
                     anchorpointend = transform.position;
-                    starttime = Time.time;
-                    // Clock starts from zero here, so this stays 0 and the spin has no z tilt.
+                    // Taken before the clock restarts, so the spin keeps the z tilt reached here.
                     timedifference = -10 * Mathf.Sin((Time.time - starttime) * speed * unit);
+                    starttime = Time.time;
                     damagedealt = false;
                 }
                 pos = anchorpointstart +

@@ -405,8 +405,8 @@ public class RadBoar : MonoBehaviour {
           actiontype = 41;
           Hamdemic();
           anchorpointend = transform.position;
-          starttime = Time.time;
           timedifference = -10*Mathf.Sin((Time.time-starttime)*speed*(speedfactorslam));
+          starttime = Time.time;
           damagedealt = false;
         }
         stepthing = anchorpointstart + new Vector3(diffvectorslam.x*wave2, diffvectorslam.y + 1.5f*Mathf.Abs(Mathf.Sin((Time.time-starttime)*speed*(2)*speedfactorslam)));

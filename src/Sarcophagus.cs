@@ -546,8 +546,8 @@ public class Sarcophagus : MonoBehaviour {
 						Hamdemic();
 						
 						anchorpointend = transform.position;
-						starttime = Time.time;
 						timedifference = -10f * Mathf.Sin((Time.time - starttime)*speed*inverse);
+						starttime = Time.time;
 						damagedealt = false;
 					}
 					

@@ -393,6 +393,7 @@ class Scorpion : MonoBehaviour {
           if (atfunc > 0.95f) {
             Seismic();
             actiontype = 12;
+            starttime = Time.time;
           }
           targetvec = anchorpointstart + new Vector3(dist.x * atfunc,
                                                      dist.y * (Time.time - starttime) +
@@ -557,11 +558,11 @@ class Scorpion : MonoBehaviour {
             actiontype = 41;
             Hamdemic();
             anchorpointend = transform.position;
-            starttime = Time.time;
-            // Evaluated right after starttime is reset, so this is always -10 times sin 0, that is
-            // zero, and it feeds the z tilt in phase 41.
+            // Evaluated before starttime is reset, so it keeps the tilt reached at the switch; it
+            // feeds the z tilt in phase 41.
             timedifference =
                 -10 * Mathf.Sin((Time.time - starttime) * speed * timefactor);
+            starttime = Time.time;
             damagedealt = false;
           }
           targetvec =

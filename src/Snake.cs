@@ -378,6 +378,7 @@ public class Snake : MonoBehaviour {
 				if (pos > 0.95f){
 					Seismic();
 					actiontype = 12;
+					starttime = Time.time;
 				}
 				newpos = anchorpointstart + new Vector3(translation.x * pos, translation.y * (Time.time - starttime) / 1 + 4 * Mathf.Abs(Mathf.Sin((Time.time - starttime) * speed * 2f * time)), translation.z * pos);
 				rot = Quaternion.Euler(0, degrees, 35 * Mathf.Sin((Time.time - starttime) * speed * time));
@@ -489,8 +490,8 @@ public class Snake : MonoBehaviour {
 					actiontype = 41;
 					Hamdemic();
 					anchorpointend = transform.position;
-					starttime = Time.time;
 					timedifference = -10 * Mathf.Sin((Time.time - starttime) * speed * time);
+					starttime = Time.time;
 					damagedealt = false;
 
 

@@ -652,8 +652,8 @@ public class Snakeboss: MonoBehaviour {
 						actiontype = 41;
 						Hamdemic ();
 						anchorpointend = transform.position;
-						starttime = Time.time;
 						timedifference = -10*Mathf.Sin((Time.time-starttime)*speed*frequency);
+						starttime = Time.time;
 						damagedealt = false;
 					}
 					
