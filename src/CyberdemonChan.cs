@@ -254,6 +254,7 @@ public class CyberdemonChan : MonoBehaviour {
 			}
 			else
 			{
+				actiontype = 0;
 				target = lowesthp().gameObject;
 			}
 		}

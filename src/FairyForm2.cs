@@ -274,6 +274,7 @@ public class FairyForm2 : MonoBehaviour
 			}
 			else	
 			{
+				actiontype = 0;
 				target = lowesthp().gameObject;
 			}	
 		}

@@ -225,6 +225,7 @@ public class FairyForm3 : MonoBehaviour {
 				target=lowesthp ().gameObject;
 			}
 			else {
+				actiontype=0;
 				target=lowesthp ().gameObject;
 			}
 		}

@@ -405,8 +405,8 @@ public class Hellhound : MonoBehaviour
                 Vector3 change = target.transform.position - anchorpointstart;
                 float t = (Time.time - starttime) * speed * unit / 2 % (2 * Mathf.PI);
                 float s = (Time.time - starttime) / 0.5f;
-                // The lunge hits once the body passes the target's x from the start, so a target
-                // on the left side would never trigger it.
+                // The lunge hits once the body passes the target's x, which a target on the left
+                // already satisfies at the first step.
                 if (transform.position.x > anchorpointend.x)
                 {
                     ATKDMG();

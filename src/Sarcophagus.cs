@@ -227,6 +227,7 @@ public class Sarcophagus : MonoBehaviour {
 				abilitychosen = 0;
 				target = lowesthp().gameObject;
 			} else {
+				actiontype = 0;
 				target = lowesthp().gameObject;
 			}
 		}

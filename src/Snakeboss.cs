@@ -245,6 +245,7 @@ public class Snakeboss: MonoBehaviour {
 		}
 
 		if (!guard) {
+			actiontype = 0;
 			if (GetComponent<Monster>().mp >= abilitycosts[0]) {
 				// Player 1 and 3 can be revived
 				if (BattleMenu.battleMenu.Monsters[0].hp <= 0) {

@@ -36,7 +36,6 @@ public class EnemyTests
 	{
 		var play = Battle (3, null, baddie);
 		BattleMenu menu = BattleMenu.battleMenu;
-		// CyberdemonChan and Sarcophagus only guard until their MP fills (about 1000 steps), then their tornado hits.
 		Assert.True (RunUntil (play, 1500, () => menu.hp1 + menu.hp2 + menu.hp3 < 3f) < 1500);
 		play.NoErrors ();
 	}
@@ -70,6 +69,16 @@ public class EnemyTests
 		BattleMenu.battleMenu.Monsters [0].Damage (0, 10f, false);
 		play.Do ("run 300");
 		Assert.Null (Engine.Find ("bacteria(Clone)"));
+		play.NoErrors ();
+	}
+
+	[Fact]
+	public void TheSnakebossStrikesAHeroWhenNoMinionIsDown ()
+	{
+		var play = Battle (3, "Ghost3");
+		Transform boss = BattleMenu.battleMenu.Monsters [1].transform;
+		float x = boss.position.x;
+		Assert.True (RunUntil (play, 300, () => boss.position.x > x + 3f) < 300);
 		play.NoErrors ();
 	}
 
