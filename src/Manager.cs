@@ -136,9 +136,9 @@ public class Manager : MonoBehaviour
 			LoadGame ();
 			DontDestroyOnLoad(gameObject);
 		}
-		// This runs on duplicates too, so every Awake puts the fairy outcome back to the plain
-		// return-to-map case.
-		fairytype = 0;
+		// This runs on duplicates too, so every Awake puts the live Manager's fairy outcome back to
+		// the plain return-to-map case.
+		manager.fairytype = 0;
 	}
 
 	void LoadGame()

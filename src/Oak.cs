@@ -14,13 +14,13 @@ public class Oak : MonoBehaviour
 	{
 		// have seen crypt
 		if (PlayerPrefs.GetInt ("Ghost3") == 1) {
-			StartCoroutine (dialogue4 ());
 			// first time indicator
 			if (cap != null) {
 				Destroy (marilyn);
 				Destroy (cap);
 				Destroy (gameObject);
 			} else {
+				StartCoroutine (dialogue4 ());
 				StartCoroutine (dialogue5 ());
 			}
 				
