@@ -195,9 +195,9 @@ public class BattleMenu : MonoBehaviour
         // Prompts start hidden at topspot and slide down to hangspot when their mode is active.
         hangspot = choosetarget.transform.position;
         topspot = choosetarget.transform.position + new Vector3(0, 2, 0);
-        choosetarget.transform.position += topspot;
-        chooseenemy.transform.position += topspot;
-        chooseally.transform.position += topspot;
+        choosetarget.transform.position = topspot;
+        chooseenemy.transform.position = topspot;
+        chooseally.transform.position = topspot;
 
         cursor.GetComponent<SpriteRenderer>().enabled = false;
 
@@ -580,11 +580,10 @@ public class BattleMenu : MonoBehaviour
             // Attack and spends no charge.
             selectedability = option.id - 2;
             InvisibleBars();
-            VisibleBar(option.charpos);
             // Spell cost in clicks is 2 per step above id 2: id 3 costs 2, id 4 costs 4, up to id
-            // 7 costing 10. VisibleBar above reads swagcost, so it shows the cost of the
-            // previously chosen spell until the next fixed step redraws it.
+            // 7 costing 10. VisibleBar below reads swagcost, so it is set first.
             swagcost = (option.id - 2) * 2.0f;
+            VisibleBar(option.charpos);
             if (choose == 3)
             {
                 FlashAllEnemies();
