@@ -68,14 +68,12 @@ public class RobedBird : MonoBehaviour {
 		Instantiate(Wind,Wind.transform.position,Wind.transform.rotation);
 	}
 	void Ability3(GameObject Target){
-		actiontype = 30;
-		target = Target;
-		StartAction ();
-		
-		if(Target.GetComponent<Monster>()!=null){
-			 
-		}else if(Target.GetComponent<Character>()!=null){
-			Debug.Log ("Error! No picking party!");
+		if(Target.GetComponent<Character>()!=null){
+			actiontype = 30;
+			target = Target;
+			StartAction ();
+		}else if(Target.GetComponent<Monster>()!=null){
+			Debug.Log ("Error! No picking monsters!");
 		}else{
 			Debug.Log ("Major bug");
 		}
@@ -434,12 +432,13 @@ public class RobedBird : MonoBehaviour {
 				Vector3 travelvector = anchorpointend - anchorpointstart;
 				float progress = ((Time.time-starttime)*speed*crunchiness)%(Mathf.PI*2f);
 				float position = (Time.time-starttime)*crunchiness*2;
-				// After 2 seconds a final CutDamage lands and starttime resets so type 42 measures
-				// its return from zero.
+				// After 2 seconds a final CutDamage lands and starttime and timedifference reset so
+				// type 42 measures its return from zero.
 				if(Time.time - timedifference > 2){
 					CutDamage();
 					actiontype = 42;
 					starttime = Time.time;
+					timedifference = Time.time;
 				}
 				restpos = anchorpointend;
 				

@@ -43,8 +43,7 @@ public class Bolt : MonoBehaviour {
             cut++;
             count = 0;
             current = 0;
-            // Frame 0 is not reassigned here, so the last frame stays shown during the next step
-            // until the counter advances.
+            rend.sprite = sprites[current];
             transform.Rotate(new Vector3(0, 0, 90));
         }
 
