@@ -101,7 +101,7 @@ public class EnemyTests
 	public void AnEnemyBracesWhenAHerosNotifiedHitIsDue (int baddie, string name)
 	{
 		var play = Battle (3, null, baddie);
-		Monster snake = BattleMenu.battleMenu.Monsters [0];
+		Monster enemy = BattleMenu.battleMenu.Monsters [0];
 		float least = 1f;
 		// The enemy braces only when its turn comes while the hit is due, so the bear attacks until it does.
 		for (int i = 0; i < 10 && least == 1f; i++)
@@ -110,7 +110,7 @@ public class EnemyTests
 			for (int f = 0; f < 40; f++)
 			{
 				play.Do ("run 1");
-				least = Mathf.Min (least, snake.defensefactor);
+				least = Mathf.Min (least, enemy.defensefactor);
 			}
 		}
 		Assert.True (least < 1f);
