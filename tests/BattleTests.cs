@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The battle scene (jobs 13-17, 19, 20, 22, 23): battles started the game's own way (a crypt ghost, or Manager.StartBattle
+/// The battle scene: battles started the game's own way (a crypt ghost, or Manager.StartBattle
 /// from the village) and played with clicks on the menu's options and on the fighters.
 /// </summary>
 public class BattleTests

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Enemy turns (job 18) and the fairy boss (job 21), in battles started from a map scene the game's way.</summary>
+/// <summary>Enemy turns and the fairy boss, in battles started from a map scene the game's way.</summary>
 public class EnemyTests
 {
 	/// <summary>A battle started from a map scene the game's way: by the named ghost, else of the given baddies against the whole party.</summary>

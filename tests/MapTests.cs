@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The map jobs (3 to 12, and the save, 24) played through the example's map scenes with typed commands.</summary>
+/// <summary>The map scenes and the save, played through the example's map scenes with typed commands.</summary>
 public class MapTests
 {
 	static Vector3 At (string name) { return Engine.Find (name).transform.position; }
