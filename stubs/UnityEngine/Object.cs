@@ -144,53 +144,53 @@ namespace UnityEngine
 		internal Vector3 localPosition = Vector3.zero;
 		internal Quaternion localRotation = Quaternion.identity;
 		internal Vector3 scale = new Vector3 (1f, 1f, 1f);
-		internal Transform up;
+		internal Transform parentTransform;
 		internal readonly List<Transform> children = new List<Transform> ();
 
-		internal Transform Root { get { return up == null ? this : up.Root; } }
+		internal Transform Root { get { return parentTransform == null ? this : parentTransform.Root; } }
 
 		public Transform parent
 		{
-			get { return up; }
+			get { return parentTransform; }
 			set
 			{
 				Vector3 p = position, s = lossyScale;
 				Quaternion r = rotation;
-				if (up != null) up.children.Remove (this);
-				up = value;
-				if (up != null) up.children.Add (this);
+				if (parentTransform != null) parentTransform.children.Remove (this);
+				parentTransform = value;
+				if (parentTransform != null) parentTransform.children.Add (this);
 				position = p;
 				rotation = r;
-				Vector3 ps = up == null ? new Vector3 (1f, 1f, 1f) : up.lossyScale;
+				Vector3 ps = parentTransform == null ? new Vector3 (1f, 1f, 1f) : parentTransform.lossyScale;
 				scale = new Vector3 (s.x / ps.x, s.y / ps.y, s.z / ps.z);
 			}
 		}
 
 		public Vector3 position
 		{
-			get { return up == null ? localPosition : up.TransformPoint (localPosition); }
-			set { localPosition = up == null ? value : up.InverseTransformPoint (value); }
+			get { return parentTransform == null ? localPosition : parentTransform.TransformPoint (localPosition); }
+			set { localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint (value); }
 		}
 
 		public Quaternion rotation
 		{
-			get { return up == null ? localRotation : up.rotation * localRotation; }
-			set { localRotation = up == null ? value : Quaternion.Inverse (up.rotation) * value; }
+			get { return parentTransform == null ? localRotation : parentTransform.rotation * localRotation; }
+			set { localRotation = parentTransform == null ? value : Quaternion.Inverse (parentTransform.rotation) * value; }
 		}
 
 		public Vector3 localScale { get { return scale; } set { scale = value; } }
-		public Vector3 lossyScale { get { return up == null ? scale : Vector3.Scale (up.lossyScale, scale); } }
+		public Vector3 lossyScale { get { return parentTransform == null ? scale : Vector3.Scale (parentTransform.lossyScale, scale); } }
 		public Vector3 forward { get { return rotation * new Vector3 (0f, 0f, 1f); } }
 
 		public Vector3 TransformPoint (float x, float y, float z) { return TransformPoint (new Vector3 (x, y, z)); }
 		internal Vector3 TransformPoint (Vector3 p)
 		{
 			Vector3 local = localPosition + localRotation * Vector3.Scale (scale, p);
-			return up == null ? local : up.TransformPoint (local);
+			return parentTransform == null ? local : parentTransform.TransformPoint (local);
 		}
 		internal Vector3 InverseTransformPoint (Vector3 world)
 		{
-			Vector3 local = (up == null ? world : up.InverseTransformPoint (world)) - localPosition;
+			Vector3 local = (parentTransform == null ? world : parentTransform.InverseTransformPoint (world)) - localPosition;
 			local = Quaternion.Inverse (localRotation) * local;
 			return new Vector3 (local.x / scale.x, local.y / scale.y, local.z / scale.z);
 		}

@@ -189,7 +189,7 @@ namespace UnityEngine
 		{
 			if (go.destroyed) return;
 			Transform t = go.transform;
-			if (t.up != null) t.up.children.Remove (t);
+			if (t.parentTransform != null) t.parentTransform.children.Remove (t);
 			Kill (go);
 			objects.RemoveAll (o => o.destroyed);
 		}
@@ -228,7 +228,7 @@ namespace UnityEngine
 			t.localPosition = source.localPosition;
 			t.localRotation = source.localRotation;
 			t.scale = source.scale;
-			t.up = parent;
+			t.parentTransform = parent;
 			if (parent != null) parent.children.Add (t);
 			map [source.gameObject] = go;
 			map [source] = t;
@@ -343,7 +343,7 @@ namespace UnityEngine
 			bool known = builders.TryGetValue (index, out builder);
 			Engine.Out.WriteLine ("[scene] " + index + " " + (known ? builder.Key : ""));
 			foreach (GameObject go in objects.ToArray ())
-				if (go.live && go.transform.up == null && !go.kept) DestroyNow (go);
+				if (go.live && go.transform.parentTransform == null && !go.kept) DestroyNow (go);
 			var survivors = Behaviours ();
 			level = index;
 			List<MonoBehaviour> outer = batch;
