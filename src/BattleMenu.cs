@@ -432,7 +432,7 @@ public class BattleMenu : MonoBehaviour
         // elsewhere can index slots 1 and 2.
         noswag = new bool[3];
         dead = new bool[3];
-        for (int i = 0; i < Manager.manager.party.Count; i = i + 1) {
+        for (int i = 0; i < Manager.manager.party.Count; i++) {
             dead[i] = false;
             noswag[i] = false;
             // Manager.manager.party holds indices into Manager.manager.Party, nametags and
@@ -518,7 +518,7 @@ public class BattleMenu : MonoBehaviour
     {
         // A lone monster is moved 2 units right of the shared spawn point.
         if (Manager.manager.baddies.Count == 1) spawnpoint.transform.position += new Vector3(2f, 0, 0);
-        for (int i = 0; i < Manager.manager.baddies.Count; i = i + 1) {
+        for (int i = 0; i < Manager.manager.baddies.Count; i++) {
             GameObject spawn = Instantiate(Manager.manager.Baddies[Manager.manager.baddies[i]], spawnpoint.transform.position, Quaternion.identity) as GameObject;
             spawn.GetComponent<Monster>().SetID(i);
         }
@@ -533,8 +533,8 @@ public class BattleMenu : MonoBehaviour
 
     /// <summary>
     /// Handles a click on a menu option. Id 0 is a plain attack, 1 defends, 2 opens the spellbook,
-    /// 8 closes it, and 3 to 7 are spells. For spells, option.target becomes choose: 1 and 2 pick
-    /// one hero, 3 targets all enemies, 4 all allies, 5 everyone, 6 self with enemies, and 7 self
+    /// 8 closes it, and 3 to 7 are spells. For spells, option.target becomes choose: 1 picks one
+    /// hero or monster, 2 one hero, 3 targets all enemies, 4 all allies, 5 everyone, 6 self with enemies, and 7 self
     /// with allies. Choose 0 means picking a monster for a plain attack, and -1 means nothing is
     /// pending.
     /// </summary>
@@ -674,7 +674,7 @@ public class BattleMenu : MonoBehaviour
         // always beats a hero or monster behind it.
         RaycastHit2D hit = Physics2D.Raycast(GUICam.ScreenToWorldPoint(Input.mousePosition) + new Vector3(0f, 0f, -1f),
             GUICam.transform.forward, 100f, -32);
-        RaycastHit2D hit3 = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Camera.main.transform.forward, 100f);
+        RaycastHit2D worldhit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Camera.main.transform.forward, 100f);
 
         if (hit.collider != null)
         {
@@ -686,21 +686,21 @@ public class BattleMenu : MonoBehaviour
                 }
             }
         }
-        else if (hit3.collider != null)
+        else if (worldhit.collider != null)
         {
-            if (hit3.collider.GetComponent<Character>() != null)
+            if (worldhit.collider.GetComponent<Character>() != null)
             {
                 // A hero can be clicked as a target for single-hero spells and for group spells,
                 // where any hero commits. In mode 6 only the caster counts.
-                if (choose == 1 || choose == 2 || choose == 4 || choose == 5 || choose == 7 || (choose == 6 && hit3.collider.GetComponent<Character>().id == actioner))
+                if (choose == 1 || choose == 2 || choose == 4 || choose == 5 || choose == 7 || (choose == 6 && worldhit.collider.GetComponent<Character>().id == actioner))
                 {
                     if (choose == 1 || choose == 2)
                     {
-                        if (actioner != hit3.collider.GetComponent<Character>().id)
-                        UnFlashBut2(hit3.collider.GetComponent<Character>().id, actioner);
+                        if (actioner != worldhit.collider.GetComponent<Character>().id)
+                        UnFlashBut2(worldhit.collider.GetComponent<Character>().id, actioner);
                         // Mode 2 previews in colour 1 and mode 1 in colour 2. The caster keeps its
                         // own highlight.
-                        Flash(hit3.collider.GetComponent<Character>().id, choose == 2 ? 1 : 2);
+                        Flash(worldhit.collider.GetComponent<Character>().id, choose == 2 ? 1 : 2);
                     }
                     if (Input.GetMouseButtonDown(0))
                     {
@@ -714,19 +714,19 @@ public class BattleMenu : MonoBehaviour
                         DisableSpellbook(actioner);
                         cursor.GetComponent<SpriteRenderer>().enabled = false;
                         if (selectedability != -1) DecreaseSwag();
-                        Chars[actioner].SendMessage("Ability" + selectedability, hit3.collider.gameObject);
+                        Chars[actioner].SendMessage("Ability" + selectedability, worldhit.collider.gameObject);
                     }
                 }
             }
-            else if (hit3.collider.GetComponent<Monster>() != null)
+            else if (worldhit.collider.GetComponent<Monster>() != null)
             {
                 // A monster click commits a plain attack or any spell in modes 1, 3, 5 or 6.
                 if (choose == 0 || choose == 1 || choose == 3 || choose == 5 || choose == 6)
                 {
                     if (choose == 0 || choose == 1)
                     {
-                        UnFlashMonsterBut(hit3.collider.GetComponent<Monster>().id);
-                        FlashMonster(hit3.collider.GetComponent<Monster>().id);
+                        UnFlashMonsterBut(worldhit.collider.GetComponent<Monster>().id);
+                        FlashMonster(worldhit.collider.GetComponent<Monster>().id);
                     }
                     if (Input.GetMouseButtonDown(0))
                     {
@@ -737,8 +737,8 @@ public class BattleMenu : MonoBehaviour
                         DisableSpellbook(actioner);
                         cursor.GetComponent<SpriteRenderer>().enabled = false;
                         if (selectedability != -1) DecreaseSwag();
-                        if (selectedability == -1) Chars[actioner].SendMessage("Attack", hit3.collider.GetComponent<Monster>().id);
-                        else Chars[actioner].SendMessage("Ability" + selectedability, hit3.collider.gameObject);
+                        if (selectedability == -1) Chars[actioner].SendMessage("Attack", worldhit.collider.GetComponent<Monster>().id);
+                        else Chars[actioner].SendMessage("Ability" + selectedability, worldhit.collider.gameObject);
                     }
                 }
             }
@@ -821,7 +821,7 @@ public class BattleMenu : MonoBehaviour
     /// </summary>
     private void SuicideAlly(int index)
     {
-        for (int i = 0; i < Chars.Length; i = i + 1)
+        for (int i = 0; i < Chars.Length; i++)
         {
             if (i == index) Chars[i].Flash(2);
             else Chars[i].Flash(1);

@@ -16,7 +16,7 @@ public class FloatingPlatform : MonoBehaviour {
 		newparent.GetComponent<MapRB>().enabled=false;
 		Destroy (newparent.rigidbody2D);
 		newparent.transform.parent=transform;
-		GameObject puppet=MapRB.maprb.puppet.gameObject;
+		GameObject puppet=MapRB.maprb.puppet;
 		puppet.transform.parent=transform;
 	}
 	

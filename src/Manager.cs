@@ -10,10 +10,7 @@ public class Manager : MonoBehaviour
 	public GameObject [] Baddies;
 	public GameObject [] Party;
 
-	// the
-	// list
-	// of
-	// monsters in battle
+	// the list of monsters in battle
 	public List<int> baddies;
 	public List<int> party;
 	public int fairytype;

@@ -51,11 +51,11 @@ public class MapRB : MonoBehaviour
 		// Idle bob is small and slow, amplitude 0.1. Above half-stick input it becomes 0.7 with a
 		// sway term for the tilt.
 		float bob = .1f * Mathf.Sin ((starttime - Time.time) * 2);
-		float hope = 0f;
+		float sway = 0f;
 		if (new Vector2 (h, v).magnitude > 0.5f)
 		{
 			bob = .7f * Mathf.Sin ((starttime - Time.time) * 12);
-			hope = .7f * Mathf.Cos ((starttime - Time.time) * 6);
+			sway = .7f * Mathf.Cos ((starttime - Time.time) * 6);
 		}		
 		
 		rigidbody2D.velocity = speedmod*new Vector2(h, v + bob);
@@ -67,7 +67,7 @@ public class MapRB : MonoBehaviour
 		else if (h < 0)
 			puprot += (0 - puprot) * .1f;
 		
-		Quaternion targetrot = Quaternion.Euler (0f, puprot, 8f*hope);
+		Quaternion targetrot = Quaternion.Euler (0f, puprot, 8f*sway);
 		
 		puppet.transform.rotation = Quaternion.Slerp (puppet.transform.rotation, targetrot, .1f);
 		

@@ -81,19 +81,19 @@ public class Monster : MonoBehaviour
 	{
 		dead = true;
 		SendMessage ("Kill");
-		bool worstbossever = true;
+		bool alldead = true;
 		
 		// The battle ends when no monster in the battle menu list is still standing.
 		foreach (Monster a in BattleMenu.battleMenu.Monsters)
 		{
 			if (!a.dead)
 			{
-				worstbossever = false;
+				alldead = false;
 				break;	
 			}
 		}
 		
-		if (worstbossever)
+		if (alldead)
 			StartCoroutine (End ());
 	}
 	

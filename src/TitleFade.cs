@@ -12,7 +12,7 @@ public class TitleFade : MonoBehaviour
 	public GameObject[] options;
 	public GameObject cursor;
 	public GameObject[] newgame;
-	private int first;
+	private int lastdirection;
 	private float starttime;
 	private int sequence;
 	private int option;
@@ -20,7 +20,7 @@ public class TitleFade : MonoBehaviour
 	private const int MaxNameLength = 9;
 	public TextMesh Name;
 	private string namesofar;
-	private System.Text.StringBuilder Temp;
+	private System.Text.StringBuilder typedname;
 	
 	void Start ()
 	{
@@ -38,7 +38,7 @@ public class TitleFade : MonoBehaviour
 		wait = 10;
 		// Cursor starts on option 1; the 0.25 offset sits it slightly above the option's origin.
 		cursor.transform.position = new Vector3(cursor.transform.position.x,options[1].transform.position.y+0.25f,cursor.transform.position.z);
-		first = 0;
+		lastdirection = 0;
 		foreach (GameObject obj in newgame)
 		{
 			if (obj.GetComponent<SpriteRenderer>())
@@ -95,31 +95,31 @@ public class TitleFade : MonoBehaviour
 			{
 				if (axis > 0.1f)
 				{
-					wait = (first == 1) ? 0 : -10;
+					wait = (lastdirection == 1) ? 0 : -10;
 					option--;
 					// Selection wraps at both ends of the options array.
 					if (option < 0)
 					{
 						option = options.Length-1;
 					}
-					first = 1;
+					lastdirection = 1;
 				}
 				else if (axis < -0.1f)
 				{
-					wait = (first == -1) ? 0 : -10;
+					wait = (lastdirection == -1) ? 0 : -10;
 					option++;
 					if (option >= options.Length)
 					{
 						option = 0;
 					}
-					first = -1;
+					lastdirection = -1;
 				}
 				
 				cursor.transform.position = new Vector3(cursor.transform.position.x,options[option].transform.position.y+0.25f,cursor.transform.position.z);
 			}
 			else if (Mathf.Abs(axis) < 0.1f)
 			{
-				first = 0;
+				lastdirection = 0;
 				wait = 10;
 			}
 			
@@ -155,7 +155,7 @@ public class TitleFade : MonoBehaviour
 		}
 		else if (sequence == 5)
 		{
-			float col = 0;
+			float alpha = 0;
 			foreach (GameObject obj in newgame)
 			{
 				if (obj.GetComponent<SpriteRenderer>())
@@ -163,14 +163,14 @@ public class TitleFade : MonoBehaviour
 					obj.GetComponent<SpriteRenderer>().color += new Color32(0,0,0,20);
 					// Only sprite alphas are sampled for the end check; text meshes fade at the
 					// same rate alongside.
-					col = obj.GetComponent<SpriteRenderer>().color.a;
+					alpha = obj.GetComponent<SpriteRenderer>().color.a;
 				}
 				else
 				{
 					obj.GetComponent<TextMesh>().color += new Color32(0,0,0,20);
 				}
 			}
-			if (col > 0.9f)
+			if (alpha > 0.9f)
 			{
 				foreach (GameObject obj in newgame)
 				{
@@ -189,26 +189,26 @@ public class TitleFade : MonoBehaviour
 		else if (sequence == 6)
 		{
 			// Fresh buffer before entry begins in Update (sequence 7).
-			Temp = new System.Text.StringBuilder();
+			typedname = new System.Text.StringBuilder();
 			sequence = 7;
 		}
 		else if (sequence == 8)
 		{
 			print(Time.time);
-			float col = 0;
+			float alpha = 0;
 			foreach (GameObject obj in newgame)
 			{
 				if (obj.GetComponent<SpriteRenderer>())
 				{
 					obj.GetComponent<SpriteRenderer>().color -= new Color32(0,0,0,20);
-					col = obj.GetComponent<SpriteRenderer>().color.a;
+					alpha = obj.GetComponent<SpriteRenderer>().color.a;
 				}
 				else
 				{
 					obj.GetComponent<TextMesh>().color -= new Color32(0,0,0,20);
 				}
 			}
-			if (col < 0.1f)
+			if (alpha < 0.1f)
 			{
 				foreach (GameObject obj in newgame)
 				{
@@ -238,7 +238,7 @@ public class TitleFade : MonoBehaviour
 	
 	void Update ()
 	{
-		RaycastHit2D buttonclick = Physics2D.Raycast((Vector2)(Camera.main.ScreenToWorldPoint(Input.mousePosition)+new Vector3(0,0,-1)), (Vector2)Camera.main.transform.forward, 100.0f);
+		RaycastHit2D buttonclick = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition)+new Vector3(0,0,-1), Camera.main.transform.forward, 100.0f);
 		if (buttonclick.collider != null && sequence == 3)
 		{
 			// Menu colliders must be named by their option index or int.Parse throws.
@@ -265,7 +265,7 @@ public class TitleFade : MonoBehaviour
 	
 	private void AllowNameEntry()
 	{
-		Temp = new System.Text.StringBuilder();
+		typedname = new System.Text.StringBuilder();
 	}
 
 	
@@ -275,35 +275,34 @@ public class TitleFade : MonoBehaviour
 		// the fixed name.
 		if (Name.text.Length < MaxNameLength)
 		{
-			bool ok1 = false;
-			char c;
+			bool appended = false;
 			string str = Input.inputString;
 			for (int x = 0; x < str.Length; x++)
 			{
-				c = str[x];
-				if (ok1 == false)
+				char c = str[x];
+				if (appended == false)
 				{
 					if (char.IsLetterOrDigit(c))
 					{
 						// Whatever key is typed, the next character of the fixed name at the
 						// current length is appended, at most one per frame.
-						Temp.Append("Rude\u00A0Bear"[Name.text.Length]);
-						ok1 = true;
+						typedname.Append("Rude\u00A0Bear"[Name.text.Length]);
+						appended = true;
 					}
 				}
 			}
-			if (ok1 == false)
+			if (appended == false)
 			{
 				if (Input.GetKeyDown(KeyCode.Space))
 				{
-					Temp.Append("Rude Bear"[Name.text.Length]);
+					typedname.Append("Rude Bear"[Name.text.Length]);
 				}
 				else if (Input.GetKeyDown(KeyCode.Return))
 				{
-					Temp.Append("Rude Bear"[Name.text.Length]);
+					typedname.Append("Rude Bear"[Name.text.Length]);
 				}
 			}
-			Name.text = Temp.ToString();
+			Name.text = typedname.ToString();
 		}
 		else if (Input.GetKeyDown(KeyCode.Return) || Input.GetAxis("Fire1") > 0)
 		{
