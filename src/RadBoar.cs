@@ -192,7 +192,8 @@ public class RadBoar : MonoBehaviour {
   void FixedUpdate () {
     
     // A knocked-out boar lies rotated 270 degrees at one unit right and two units below its start
-    // position; the idle and action branches below only run while it is not dead.
+    // position. While it is dead the idle and action branches below are skipped, except phases 50
+    // and 51, and the smoothing at the end still runs.
     Vector3 stepthing = dead?startpos+new Vector3(1,-2,0):startpos;
     Quaternion rotthing = dead?Quaternion.Euler(0,0,270):Quaternion.identity;
     if (!dead) {
@@ -219,9 +220,8 @@ public class RadBoar : MonoBehaviour {
        //Local hack, bite - default
     } else if (actiontype == 0) {
         float speedfactorbitecharge = 0.5f;
-        Vector3 diffvectorbite = anchorpointend - anchorpointstart;
-        // The phase wraps at 2π, so the wind-up tilt swings back and forth until sin passes 0.9,
-        // about 0.45 s in (asin 0.9 ≈ 1.12 rad at 5 × 0.5 rad/s).
+        // The wind-up tilt rises once, until sin passes 0.9 about 0.45 s in (asin 0.9 ≈ 1.12 rad
+        // at 5 × 0.5 rad/s), long before the phase would wrap at 2π.
         float time = ((Time.time-starttime)*speed*speedfactorbitecharge)%(Mathf.PI*2);
         float wave = Mathf.Sin(time);
         if (wave > 0.9f) {
@@ -233,7 +233,6 @@ public class RadBoar : MonoBehaviour {
     } else if (actiontype == -10) {
         float speedfactorbitecharge = 0.3f;
         Vector3 diffvectorbite = anchorpointend - anchorpointstart;
-        float time = ((Time.time-starttime)*speed*speedfactorbitecharge)%(Mathf.PI*2);
         float wave = (Time.time-starttime)/0.5f;
         // The lunge ends only once the boar's x falls below the target's x, so the target must lie
         // to the left or this phase never ends.
@@ -341,16 +340,16 @@ public class RadBoar : MonoBehaviour {
     } else if (actiontype == 21) {
         // The spin turns at 300 degrees per second: it fires at 90 degrees (0.3 s) and ends at 360
         // degrees (1.2 s).
-        float wave = 300*(Time.time-starttime);
-        if (!damagedealt && wave > 90f) {
+        float spin = 300*(Time.time-starttime);
+        if (!damagedealt && spin > 90f) {
             damagedealt = true;
             BattleMenu.battleMenu.Kick(target.GetComponent<Character>().id);
         }
-        if (wave >= 360) {
+        if (spin >= 360) {
           action = false;
           BattleMenu.battleMenu.UngreyChar(GetComponent<Character>().id);
         }
-        rotthing = Quaternion.Euler(0,wave,0);
+        rotthing = Quaternion.Euler(0,spin,0);
         
         stepthing = startpos+ 0.8f*(new Vector3(Mathf.Sin((Time.time-starttime)*speed),-Mathf.Pow(Mathf.Sin((Time.time-starttime)*speed),2)));    
     } else if (actiontype==30) {
@@ -381,20 +380,19 @@ public class RadBoar : MonoBehaviour {
         rotthing = Quaternion.Euler(0,-180*Mathf.Sin((Time.time-starttime)*speed*(speedfactorslam)),-10*Mathf.Sin((Time.time-starttime)*speed*(speedfactorslam)));    
         }  
     } else if (actiontype == 31) {
-        float wave = 300*(Time.time-starttime);
-        if (!damagedealt && wave > 90f) {
+        float spin = 300*(Time.time-starttime);
+        if (!damagedealt && spin > 90f) {
             damagedealt = true;
             Barrier();
         }
-        if (wave >= 360) {
+        if (spin >= 360) {
           action = false;
           BattleMenu.battleMenu.UngreyChar(GetComponent<Character>().id);
         }
-        rotthing = Quaternion.Euler(0,wave,0);
+        rotthing = Quaternion.Euler(0,spin,0);
         
         stepthing = startpos+ 0.8f*(new Vector3(Mathf.Sin((Time.time-starttime)*speed),-Mathf.Pow(Mathf.Sin((Time.time-starttime)*speed),2)));    
     } else if (actiontype ==40) {
-        float wave = 340*(Time.time-starttime);
         float speedfactorslam = 0.3f;
         Vector3 diffvectorslam = -new Vector3(5,-3*(Time.time-starttime)/2);
         float time = ((Time.time-starttime)*speed*speedfactorslam)%(Mathf.PI*2);
@@ -413,35 +411,34 @@ public class RadBoar : MonoBehaviour {
         rotthing = Quaternion.Euler(0,0,-10*Mathf.Sin((Time.time-starttime)*speed*(speedfactorslam)));
     } else if (actiontype == 41) {
         
-        float wave = 300*(Time.time-starttime);
+        float spin = 300*(Time.time-starttime);
         float dasfactor = 0.6f;
-        float dasdampening = Mathf.Sin((Time.time-starttime)*speed*(dasfactor));
         // The spin runs at 300 degrees per second, with hits in the windows 90–115, 180–210 and
         // over 270 degrees. The gaps reset damagedealt so each window hits once. Together with the
         // entry hit and the hit at 360 degrees, the move makes five area hits.
-        if (!damagedealt && wave > 90f && wave < 115f) {
+        if (!damagedealt && spin > 90f && spin < 115f) {
             print("Ham1");
             damagedealt = true;
             Hamdemic();
         }
-        else if (wave > 120f && wave < 170f) {
+        else if (spin > 120f && spin < 170f) {
             damagedealt = false;
         }
-        else if (!damagedealt && wave > 180f && wave < 210f) {
+        else if (!damagedealt && spin > 180f && spin < 210f) {
             print("Ham2");
             damagedealt = true;
             Hamdemic();
         }
-        else if (wave > 220f && wave < 260f) {
+        else if (spin > 220f && spin < 260f) {
             damagedealt = false;
         }
-        else if (!damagedealt && wave > 270) {
+        else if (!damagedealt && spin > 270) {
             print("Ham3");
             damagedealt = true;
             Hamdemic();
         }
         // After one full turn (1.2 s), deal the last hit and start the return.
-        if (wave > 360) {
+        if (spin > 360) {
             Hamdemic();
           actiontype = 42;
           anchorpointend = transform.position;
@@ -449,7 +446,7 @@ public class RadBoar : MonoBehaviour {
           timedifference = Time.time;
         }
         stepthing = anchorpointend + new Vector3(0,1*(Mathf.Sin((Time.time-starttime)*speed*0.5f*(dasfactor))));
-        rotthing = Quaternion.Euler(0,wave,timedifference);
+        rotthing = Quaternion.Euler(0,spin,timedifference);
     } else if (actiontype == 42) {
        float speedfactorslam = 0.7f;
        Vector3 diffvectorslam = anchorpointend - anchorpointstart;
@@ -483,25 +480,25 @@ public class RadBoar : MonoBehaviour {
         stepthing = anchorpointstart + new Vector3(diffvectorbite.x*wave, diffvectorbite.y+ 2*Mathf.Abs(Mathf.Sin((Time.time-starttime)*speed*(2)*speedfactorbitecharge)), diffvectorbite.z*wave);
         rotthing = Quaternion.Euler(0,-180*Mathf.Sin((Time.time-starttime)*speed*(speedfactorbitecharge)),-10*Mathf.Sin((Time.time-starttime)*speed*(speedfactorbitecharge)));     
       } else if (actiontype == 51) {
-        float wave = Time.time - timedifference;
+        float elapsed = Time.time - timedifference;
         // Cuts land at 0.6–0.78 s, 1.2–1.45 s and after 1.8 s. The gaps between windows re-arm
         // damagedealt so each window cuts once.
-        if (!damagedealt && wave>0.6f && wave < 0.78f) {
+        if (!damagedealt && elapsed>0.6f && elapsed < 0.78f) {
             damagedealt = true;
             Cut();
         }
         
-        if (wave <1f && wave > 0.8f) {
+        if (elapsed <1f && elapsed > 0.8f) {
           damagedealt = false;
         }
-        if (!damagedealt && wave > 1.2f && wave < 1.45f) {
+        if (!damagedealt && elapsed > 1.2f && elapsed < 1.45f) {
           damagedealt = true;
           Cut();
         }
-        if (wave < 1.7f && wave> 1.5f) {
+        if (elapsed < 1.7f && elapsed> 1.5f) {
           damagedealt = false;
         }
-        if (!damagedealt && wave> 1.8f) {
+        if (!damagedealt && elapsed> 1.8f) {
           damagedealt = true;
           Cut();
         }
@@ -518,9 +515,8 @@ public class RadBoar : MonoBehaviour {
         }
       }
     }
-    // Every fixed step closes 20% of the gap to the pose chosen above, reusing seismicdamage (0.2)
-    // as the easing factor, so changing that constant also changes how fast the boar moves.
-    transform.position += (stepthing-transform.position)*seismicdamage;
+    // Every fixed step closes 20% of the gap to the pose chosen above.
+    transform.position += (stepthing-transform.position)*0.2f;
     transform.rotation = Quaternion.Slerp(transform.rotation,rotthing,0.4f);
   }
 }

@@ -104,7 +104,7 @@ public class RobedBird : MonoBehaviour {
 		Instantiate(cuts,target.transform.position+new Vector3(-1,-0.1f,0),cuts.transform.rotation);
 	}
 	void CutDamage(){
-		GetComponent<Character>().Hurt(5,cutdam,false,target.gameObject);
+		GetComponent<Character>().Hurt(5,cutdam,false,target);
 	}
 	void Martyr(){
 		
@@ -125,7 +125,7 @@ public class RobedBird : MonoBehaviour {
 	}
 	
 	void Power(int id){
-		GetComponent<Character>().Hurt(5,2f,false,target.gameObject);
+		GetComponent<Character>().Hurt(5,2f,false,target);
 	}
 	void BulletTime(){
 		BattleMenu.battleMenu.BulletTimeOn();
@@ -147,8 +147,8 @@ public class RobedBird : MonoBehaviour {
 	
 	void FixedUpdate () {
 		
-		// Dead characters rest lowered and rotated 270 degrees; only the darkness fade below still
-		// runs.
+		// Dead characters rest lowered and rotated 270 degrees; the darkness fade below, the types
+		// 50 and 51 block and the final easing still run.
 		Vector3 restpos = dead?startpos+new Vector3(1,-2,0):startpos;
 		Quaternion restrot = dead?Quaternion.Euler(0,0,270):Quaternion.identity;
 		
@@ -175,9 +175,9 @@ public class RobedBird : MonoBehaviour {
 				float crunchiness = 0.4f;
 				
 				Vector3 travelvector = anchorpointend - anchorpointstart;
-				// Wrapping at 2*pi keeps one lunge cycle; at speed 5 and 0.4 the peak (sin > 0.98)
-				// comes near 0.79 s, when damage lands once, and the action ends when sin turns
-				// negative near 1.57 s.
+				// Wrapping at 2*pi keeps one lunge cycle; at speed 5 and 0.4 sin passes 0.98 near
+				// 0.69 s, when damage lands once (the peak is at 0.79 s), and the action ends when sin
+				// turns negative near 1.57 s.
 				float progress = ((Time.time-starttime)*speed*crunchiness)%(Mathf.PI*2f);
 				float position = Mathf.Sin (progress);
 				
@@ -321,8 +321,7 @@ public class RobedBird : MonoBehaviour {
 				}
 			}else if(actiontype == 31){
 				float xrot = 300f*(Time.time-starttime);
-				// At 300 degrees per second the revive lands after 0.3 s and the spin ends at 1.2
-				// s.
+				// At 300 degrees per second the revive lands after 0.3 s and the spin ends at 1.2 s.
 				if(!damagedealt && xrot > 90){
 					damagedealt = true;
 					
@@ -336,15 +335,13 @@ public class RobedBird : MonoBehaviour {
 				restrot = Quaternion.Euler(0,xrot,0);
 				restpos = startpos + (0.8f*new Vector3(Mathf.Sin((Time.time-starttime)*speed),-Mathf.Pow (Mathf.Sin((Time.time-starttime)*speed/1),2)));
 			}else if(actiontype == 40){
-				darkness.GetComponent<SpriteRenderer>().color += (new Color32(0,0,0,255)-darkness.GetComponent<SpriteRenderer>().color)*cutdam;
+				darkness.GetComponent<SpriteRenderer>().color += (new Color32(0,0,0,255)-darkness.GetComponent<SpriteRenderer>().color)*0.05f;
 				GetComponent<SpriteRenderer>().color += (new Color32(0,0,0,255)-GetComponent<SpriteRenderer>().color)*0.01f;
 				
-				float xrot = -50f*(Time.time-starttime);
 				
-				float crunchiness = 0.1f + (Time.time-starttime)*cutdam;
+				float crunchiness = 0.1f + (Time.time-starttime)*0.05f;
 				
 				Vector3 travelvector = anchorpointend - anchorpointstart + new Vector3(0,0.5f,0);
-				float progress = ((Time.time-starttime)*speed*crunchiness)%(Mathf.PI*2f);
 				float position = (Time.time-starttime)*crunchiness*2;
 				
 				
@@ -369,7 +366,7 @@ public class RobedBird : MonoBehaviour {
 				restrot = Quaternion.Euler(0,0,35f*Mathf.Sin((Time.time-starttime)*speed*crunchiness));
 				
 			}else if(actiontype == 41){
-				darkness.GetComponent<SpriteRenderer>().color += (new Color32(0,0,0,255)-darkness.GetComponent<SpriteRenderer>().color)*cutdam;
+				darkness.GetComponent<SpriteRenderer>().color += (new Color32(0,0,0,255)-darkness.GetComponent<SpriteRenderer>().color)*0.05f;
 				GetComponent<SpriteRenderer>().color += (new Color32(0,0,0,255)-GetComponent<SpriteRenderer>().color)*0.01f;
 				
 				float timedif = Time.time - timedifference;
@@ -427,11 +424,7 @@ public class RobedBird : MonoBehaviour {
 				
 				float xrot = -800f*(Time.time-starttime);
 				
-				float crunchiness = 0.1f + (Time.time-starttime)*cutdam;
 				
-				Vector3 travelvector = anchorpointend - anchorpointstart;
-				float progress = ((Time.time-starttime)*speed*crunchiness)%(Mathf.PI*2f);
-				float position = (Time.time-starttime)*crunchiness*2;
 				// After 2 seconds a final CutDamage lands and starttime and timedifference reset so
 				// type 42 measures its return from zero.
 				if(Time.time - timedifference > 2){
@@ -444,8 +437,8 @@ public class RobedBird : MonoBehaviour {
 				
 				restrot = Quaternion.Euler(0,xrot,0);
 			}else if(actiontype == 42){
-				darkness.GetComponent<SpriteRenderer>().color += (new Color32(0,0,0,0)-darkness.GetComponent<SpriteRenderer>().color)*healvalue;
-				GetComponent<SpriteRenderer>().color += (new Color32(255,255,255,255)-GetComponent<SpriteRenderer>().color)*healvalue;
+				darkness.GetComponent<SpriteRenderer>().color += (new Color32(0,0,0,0)-darkness.GetComponent<SpriteRenderer>().color)*0.25f;
+				GetComponent<SpriteRenderer>().color += (new Color32(255,255,255,255)-GetComponent<SpriteRenderer>().color)*0.25f;
 				
 				float crunchiness = 1.2f;
 				

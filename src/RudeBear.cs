@@ -53,16 +53,15 @@ public class RudeBear : MonoBehaviour
 			// The 0.46 s offset must stay in step with the sin > 0.98 threshold and the timing in
 			// the actiontype 0 branch.
 			GetComponent<Character>().Notify(target, Time.time + 0.46f, -1, atk, false);
-			// Only actiontype 0 has a movement branch, so a nonzero weapon leaves action true with
-			// no branch to clear it.
+			// A weapon value with no matching actiontype branch leaves action true with no branch
+			// to clear it.
 			actiontype = weapon;
 			StartAction();
 		}
 	}
 	void StartAction()
 	{
-		// The new starttime restarts every phase-based branch, so this must run before action is
-		// set.
+		// The new starttime restarts every phase-based branch.
 		timedifference = Time.time - starttime;
 		starttime = Time.time;
 		damagedealt = false;
@@ -79,7 +78,7 @@ public class RudeBear : MonoBehaviour
 		StartAction();
 	}
 
-	//smaka an entity, heal it 4 HP
+	//smaka an entity, give it 4 clicks of charge
 	void Ability2(GameObject Target)
 	{
 		if(Target.GetComponent<Character>()!= null)
@@ -154,27 +153,27 @@ public class RudeBear : MonoBehaviour
 	}
 	void Lightning()
 	{
-		GameObject temp  = Instantiate(boltcharge, transform.position + new Vector3(0f, -0.2f, 0f), bolt.transform.rotation) as GameObject;
-		temp.transform.parent = transform;
+		GameObject charge  = Instantiate(boltcharge, transform.position + new Vector3(0f, -0.2f, 0f), bolt.transform.rotation) as GameObject;
+		charge.transform.parent = transform;
 		Instantiate(bolt, target.transform.position + new Vector3(-1f, -0.1f, 0f), bolt.transform.rotation);
-		GetComponent<Character> ().Hurt (4, 0.5f, true, target.gameObject);	
+		GetComponent<Character> ().Hurt (4, 0.5f, true, target);	
 		
 
 	}
 	//disclaimer: there's no other way to do this so the monster who killed me will be considered my last attacker. 
 	void Martyr()
 	{
-		GameObject temp  = Instantiate(boltcharge, transform.position + new Vector3(0f, -0.2f, 0f), bolt.transform.rotation) as GameObject;
-		temp.transform.parent = transform;
+		GameObject charge  = Instantiate(boltcharge, transform.position + new Vector3(0f, -0.2f, 0f), bolt.transform.rotation) as GameObject;
+		charge.transform.parent = transform;
 		Instantiate(bolt, transform.position + new Vector3(-1f, -0.1f, 0f), bolt.transform.rotation);
 		// The target is this object itself, so this character takes the hit.
 		GetComponent<Character> ().Hurt (4, 100f, true, this.gameObject);		
 	}
 	void RainDamage()
 	{
-		foreach(Monster i in BattleMenu.battleMenu.Monsters)
+		foreach(Monster monster in BattleMenu.battleMenu.Monsters)
 		{
-			GetComponent<Character> ().Hurt (3, raindam, true, i.gameObject);		
+			GetComponent<Character> ().Hurt (3, raindam, true, monster.gameObject);		
 		}
 	}
 	//rude bear steps back slightly and takes="less" damage from everything
@@ -301,7 +300,6 @@ public class RudeBear : MonoBehaviour
 		{
 			//swag
 			float actionspeed = 0.3f;
-			float tilt = -10f * (Time.time - starttime);
 			
 			float yval = Mathf.Cos((Time.time - starttime) * speed * actionspeed);
 			// Bullet time starts 2.2 s after the cast, then control returns.
@@ -345,7 +343,6 @@ public class RudeBear : MonoBehaviour
 			//lightning
 			float actionspeed = 0.6f;
 		
-			float windup = Mathf.Sin((Time.time - starttime) * 5f * speed * actionspeed);
 			//swag
 			if(transform.position.y > anchorpointstart.y + 3f)
 			{
@@ -366,7 +363,7 @@ public class RudeBear : MonoBehaviour
 			// Alpha rises by 3 every fixed step during phase 40 and falls by 3 in phase 43. Start
 			// resets it to 0.
 			rain.renderer.material.color += new Color32(0,0,0,3);
-			float spinspeed = 340*(Time.time - starttime);
+			float spinangle = 340*(Time.time - starttime);
 			float actionspeed = 0.6f;
 			
 			Vector3 dist =  -new Vector3(1f, 0f);
@@ -386,14 +383,14 @@ public class RudeBear : MonoBehaviour
 				actiontype = 41;
 			}
 			goalmove = anchorpointstart + new Vector3(dist.x * sinval *5, dist.y + 3* Mathf.Abs(Mathf.Sin((Time.time - starttime) * speed * 2f * actionspeed)));
-			goaltilt = Quaternion.Euler (0f, spinspeed, 35 * Mathf.Sin((Time.time - starttime) * speed * actionspeed));
+			goaltilt = Quaternion.Euler (0f, spinangle, 35 * Mathf.Sin((Time.time - starttime) * speed * actionspeed));
 			
 			
 		}
 		else if (actiontype == 41)
 		{	//RAIN
 			
-			float spinspeed = 340*(Time.time - starttime);
+			float spinangle = 340*(Time.time - starttime);
 			float actionspeed = 0.6f;
 			
 			Vector3 dist =  -new Vector3(1f, 0f);
@@ -411,13 +408,13 @@ public class RudeBear : MonoBehaviour
 				actiontype = 42;
 			}
 			goalmove = anchorpointstart + new Vector3(dist.x * sinval *5, dist.y + 3* Mathf.Abs(Mathf.Sin((Time.time - starttime) * speed * 2f * actionspeed)));
-			goaltilt = Quaternion.Euler (0f, spinspeed, 35 * Mathf.Sin((Time.time - starttime) * speed * actionspeed));
+			goaltilt = Quaternion.Euler (0f, spinangle, 35 * Mathf.Sin((Time.time - starttime) * speed * actionspeed));
 			
 		}
 		else if (actiontype == 42)
 		{	//RAIN
 			
-			float spinspeed = 340*(Time.time - starttime);
+			float spinangle = 340*(Time.time - starttime);
 			float actionspeed = 0.6f;
 			
 			Vector3 dist =  -new Vector3(1f, 0f);
@@ -434,13 +431,13 @@ public class RudeBear : MonoBehaviour
 				actiontype = 43;
 			}
 			goalmove = anchorpointstart + new Vector3(dist.x * sinval *5, dist.y + 3* Mathf.Abs(Mathf.Sin((Time.time - starttime) * speed * 2f * actionspeed)));
-			goaltilt = Quaternion.Euler (0f, spinspeed, 35 * Mathf.Sin((Time.time - starttime) * speed * actionspeed));
+			goaltilt = Quaternion.Euler (0f, spinangle, 35 * Mathf.Sin((Time.time - starttime) * speed * actionspeed));
 			
 		}
 		else if (actiontype == 43)
 		{	//RAIN
 			rain.renderer.material.color -= new Color32(0,0,0,3);
-			float spinspeed = 340*(Time.time - starttime);
+			float spinangle = 340*(Time.time - starttime);
 			float actionspeed = 0.6f;
 			
 			Vector3 dist =  -new Vector3(1f, 0f);
@@ -464,15 +461,15 @@ public class RudeBear : MonoBehaviour
 				BattleMenu.battleMenu.UngreyChar(GetComponent<Character>().id);
 			}
 			goalmove = anchorpointstart + new Vector3(dist.x * sinval *5, dist.y + 3* Mathf.Abs(Mathf.Sin((Time.time - starttime) * speed * 2f * actionspeed)));
-			goaltilt = Quaternion.Euler (0f, spinspeed, 40 * Mathf.Sin((Time.time - starttime) * speed * actionspeed));
+			goaltilt = Quaternion.Euler (0f, spinangle, 40 * Mathf.Sin((Time.time - starttime) * speed * actionspeed));
 			
 		}
 		
 		
 		
 		}
-				// The sacrifice phases sit outside the !dead block. Phase 51 keeps animating the
-				// step that dead becomes true, and the smoothing below still applies.
+				// The sacrifice phases sit outside the !dead block. The martyr's self-hit sets dead at the
+				// switch to 51, so 51 runs its whole course while dead; the smoothing below still applies.
 				if(action)
 				{
 				if (actiontype == 50)
