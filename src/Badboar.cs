@@ -108,7 +108,7 @@ public class Badboar : MonoBehaviour
 		target = Target;
 		StartAction ();
 		// Spawned at the prefab's own stored position and rotation, not at this boar.
-		GameObject bouger = Instantiate (Bacteria, Bacteria.transform.position, Bacteria.transform.rotation) as GameObject;
+		Instantiate (Bacteria, Bacteria.transform.position, Bacteria.transform.rotation);
 	}
 	
 	void Ability5(GameObject Target) {
@@ -293,26 +293,25 @@ public class Badboar : MonoBehaviour
 			} else if (actiontype == -1) { //Defense
 				float speedfactor = 0.6f;
 				Vector3 deltapos = startpos + new Vector3 (-4f, -2f) - anchorpointstart;
-				float timedifference = Mathf.Sin ( (Time.time-starttime)*speed*speedfactor);
+				float thesine = Mathf.Sin ( (Time.time-starttime)*speed*speedfactor);
 				// Defence drops to 0.25 at the sine's peak and returns to 1 once the sine goes
 				// negative.
-				GetComponent<Monster>().defensefactor = 1-0.75f*timedifference;
-				if (timedifference > 0.95f) {
+				GetComponent<Monster>().defensefactor = 1-0.75f*thesine;
+				if (thesine > 0.95f) {
 				}
-				if (timedifference < 0f) {
+				if (thesine < 0f) {
 					GetComponent<Monster>().defensefactor = 1;
 					action = false;
 				} else {
-					finalposval = anchorpointstart + new Vector3 (deltapos.x * timedifference, deltapos.y + 2 * Mathf.Abs (Mathf.Sin ((Time.time - starttime) * speed*2*speedfactor)));
+					finalposval = anchorpointstart + new Vector3 (deltapos.x * thesine, deltapos.y + 2 * Mathf.Abs (Mathf.Sin ((Time.time - starttime) * speed*2*speedfactor)));
 					finalrotval = Quaternion.Euler (0f, 0f, 30*Mathf.Sin ( (Time.time - starttime) * speed*speedfactor));
 				}
 			} else if (actiontype == 0) { //Boar Strike
 				float speedfactor = 0.5f;
-				Vector3 deltapos = target.transform.position - anchorpointstart;
 				// Wind-up: after sin passes 0.9 (about 0.45 s at speed 5 × 0.5), it resets the
 				// clock and switches to the charge.
-				float timedifference = Mathf.Sin ( (Time.time-starttime)*speed*speedfactor % (Mathf.PI*2));
-				if (timedifference > .9f){
+				float thesine = Mathf.Sin ( (Time.time-starttime)*speed*speedfactor % (Mathf.PI*2));
+				if (thesine > .9f){
 					starttime = Time.time;
 					actiontype = -10;
 				}
@@ -321,7 +320,6 @@ public class Badboar : MonoBehaviour
 			} else if (actiontype == -10) { //GIVE ME MOMENTUM
 				float speedfactor = 0.3f;
 				Vector3 deltapos = target.transform.position - anchorpointstart;
-				float phase = (Time.time-starttime)*speed*speedfactor % (Mathf.PI*2);
 				float timecut = (Time.time-starttime)/0.5f;
 				// The hit lands when the boar passes anchorpointend.x, the target's position taken
 				// at StartAction. This assumes the charge moves in +x.
@@ -341,8 +339,8 @@ public class Badboar : MonoBehaviour
 				Vector3 deltapos = target.transform.position - anchorpointstart;
 				float phase = (Mathf.PI/2+ (Time.time-starttime)*speed*speedfactor ) % (Mathf.PI*2);
 				float thesine = Mathf.Sin ( phase );
-				// The phase starts at π/2, so the sine first goes negative after a half turn: π/(5
-				// × 0.7) ≈ 0.9 s.
+				// The phase starts at π/2, so the sine first goes negative after a quarter turn:
+				// (π/2)/(5 × 0.7) ≈ 0.45 s.
 				if (thesine < 0f) {
 					action = false;
 				}
@@ -355,8 +353,8 @@ public class Badboar : MonoBehaviour
 				deltapos.y = anchorpointend.y;
 				deltapos.x = target.transform.position.x;
 				deltapos = deltapos + new Vector3(-1.2f,1) - anchorpointstart;
-				float timedifference = (Time.time-starttime)*speed*speedfactor % (Mathf.PI*2);
-				float thesine = Mathf.Sin ( timedifference );
+				float phase = (Time.time-starttime)*speed*speedfactor % (Mathf.PI*2);
+				float thesine = Mathf.Sin ( phase );
 				// Leap to the apex; once the sine passes 0.95 it changes to a straight fall.
 				if (thesine > 0.95f) {
 					actiontype = 11;
@@ -364,8 +362,8 @@ public class Badboar : MonoBehaviour
 				finalposval = anchorpointstart + new Vector3 (deltapos.x * thesine, deltapos.y*(Time.time-starttime) + 4f* Mathf.Abs(Mathf.Sin ( (Time.time - starttime) * speed*2*speedfactor)), deltapos.z*thesine);
 				finalrotval = Quaternion.Euler (0,0,+35*Mathf.Sin ( (Time.time - starttime) * speed*speedfactor));
 			} else if (actiontype == 11) {
-				// Falls 3 units per frame toward the target until it is 2 below the launch height,
-				// then shakes the screen and deals the Seismic hit once.
+				// Falls straight down about 0.6 per step (goal 3 below, eased 20%) until it is 2 below
+				// the target's StartAction height, then shakes the screen and deals the Seismic hit once.
 				if (transform.position.y < anchorpointend.y - 2f) {
 					actiontype = 12;
 					anchorpointend = transform.position;
@@ -403,8 +401,8 @@ public class Badboar : MonoBehaviour
 				} else {
 					float speedfactor = 0.3f;
 					Vector3 deltapos = anchorpointend + new Vector3(-2.5f, -1.5f, 0f) - anchorpointstart;
-					float timedifference = (Time.time-starttime)*speed*speedfactor % (Mathf.PI*2);
-					float thesine = Mathf.Sin ( timedifference );
+					float phase = (Time.time-starttime)*speed*speedfactor % (Mathf.PI*2);
+					float thesine = Mathf.Sin ( phase );
 					// damagedealt limits the Kick to once per swing, near the sine peak.
 					if (thesine>0.98f && !damagedealt ) {
 						damagedealt = true;
@@ -420,15 +418,15 @@ public class Badboar : MonoBehaviour
 				}
 			} else if (actiontype == 21) {
 				// 300°/s, so the hit lands at 0.3 s and the spin ends after 1.2 s.
-				float angle3 =  (Time.time-starttime)*300f;
-				if (!damagedealt && angle3 > 90) {
+				float degrees =  (Time.time-starttime)*300f;
+				if (!damagedealt && degrees > 90) {
 					damagedealt = true;
 					BattleMenu.battleMenu.Kick (target.GetComponent<Character>().id);
 				}
-				if (angle3 >= 360f) {
+				if (degrees >= 360f) {
 					action = false;
 				}
-				finalrotval = Quaternion.Euler (0f, angle3, 0f);
+				finalrotval = Quaternion.Euler (0f, degrees, 0f);
 				finalposval = startpos + 0.8f*new Vector3 (Mathf.Sin ( (Time.time-starttime)*speed), -Mathf.Pow( (Mathf.Sin ((Time.time-starttime)*speed)), 2));
 			} else	if (actiontype == 30) { //Shield
 				if (target == gameObject) {
@@ -436,8 +434,8 @@ public class Badboar : MonoBehaviour
 				} else {
 					float speedfactor = 0.3f;
 					Vector3 deltapos = anchorpointend + new Vector3(-2.5f, 0f, 0f) - anchorpointstart;
-					float timedifference = (Time.time-starttime)*speed*speedfactor % (Mathf.PI*2);
-					float thesine = Mathf.Sin ( timedifference );
+					float phase = (Time.time-starttime)*speed*speedfactor % (Mathf.PI*2);
+					float thesine = Mathf.Sin ( phase );
 					if (thesine>0.98f && !damagedealt) {
 						damagedealt = true;
 						Barrier ();
@@ -451,18 +449,17 @@ public class Badboar : MonoBehaviour
 					finalrotval = Quaternion.Euler (0,-180*Mathf.Sin ( (Time.time - starttime) * speed*speedfactor),-10*Mathf.Sin ( (Time.time - starttime) * speed*speedfactor));
 				}
 			} else if (actiontype == 31) {
-				float angle3 =  (Time.time-starttime)*300f;
-				if (!damagedealt && angle3 > 90) {
+				float degrees =  (Time.time-starttime)*300f;
+				if (!damagedealt && degrees > 90) {
 					damagedealt = true;
 					Barrier ();
 				}
-				if (angle3 >= 360f) {
+				if (degrees >= 360f) {
 					action = false;
 				}
-				finalrotval = Quaternion.Euler (0f, angle3, 0f);
+				finalrotval = Quaternion.Euler (0f, degrees, 0f);
 				finalposval = startpos + 0.8f*new Vector3 (Mathf.Sin ( (Time.time-starttime)*speed), -Mathf.Pow( (Mathf.Sin ((Time.time-starttime)*speed)), 2));
 			} else if (actiontype == 40) { //Hamdemic
-				float angle = (Time.time - starttime)*340f;
 				float speedfactor = 0.3f;
 				Vector3 deltapos = -new Vector3(5f, -3f*(Time.time-starttime)/2);
 				float thesine = Mathf.Sin ( (Time.time - starttime) * speed*speedfactor);
@@ -480,30 +477,29 @@ public class Badboar : MonoBehaviour
 				finalposval = anchorpointstart + new Vector3(deltapos.x*thesine, deltapos.y + 1.5f*Mathf.Abs(Mathf.Sin ((Time.time-starttime)*speed*2*speedfactor)));
 				finalrotval = Quaternion.Euler (0, 0, -10f*Mathf.Sin ( (Time.time - starttime) * speed*speedfactor));
 			} else if (actiontype == 41) {
-				float angle3 =  (Time.time-starttime)*300f;
+				float degrees =  (Time.time-starttime)*300f;
 				float speedfactor = 0.6f;
-				float thesine = Mathf.Sin ( (Time.time - starttime) * speed*speedfactor);
 				// Three pulses at about 90°, 180° and 270°. The gaps between windows re-arm
 				// damagedealt. Frames landing outside the windows can skip a pulse.
-				if (!damagedealt && angle3 > 90 && angle3 < 115) {
+				if (!damagedealt && degrees > 90 && degrees < 115) {
 					print ("Ham1");
 					damagedealt = true;
 					Hamdemic ();
-				} else if (angle3 > 120 && angle3 < 170) {
+				} else if (degrees > 120 && degrees < 170) {
 					damagedealt = false;
-				} else if (!damagedealt && angle3 > 180 && angle3 < 210) {
+				} else if (!damagedealt && degrees > 180 && degrees < 210) {
 					print ("Ham2");
 					damagedealt = true;
 					Hamdemic ();
-				}  else if (angle3 > 220 && angle3 < 260) {
+				}  else if (degrees > 220 && degrees < 260) {
 					damagedealt = false;
-				} else if (!damagedealt && angle3 > 270) {
+				} else if (!damagedealt && degrees > 270) {
 					print ("Ham3");
 					damagedealt = true;
 					Hamdemic ();
 				}
 				// A fourth Hamdemic fires unconditionally when the spin completes.
-				if (angle3 > 360f) {
+				if (degrees > 360f) {
 					Hamdemic ();
 					actiontype = 42;
 					anchorpointend = transform.position;
@@ -511,7 +507,7 @@ public class Badboar : MonoBehaviour
 					timedifference = Time.time;
 				}
 				finalposval = anchorpointend + new Vector3 (0f, 1*Mathf.Sin ((Time.time - starttime)*speed*.5f*speedfactor));
-				finalrotval = Quaternion.Euler (0f, angle3, timedifference);
+				finalrotval = Quaternion.Euler (0f, degrees, timedifference);
 			} else if (actiontype == 42) {
 				float speedfactor = 0.7f;
 				Vector3 deltapos = anchorpointend  - anchorpointstart;
@@ -540,23 +536,23 @@ public class Badboar : MonoBehaviour
 				finalposval = anchorpointstart + new Vector3 (deltapos.x * thesine, deltapos.y + 2f* Mathf.Abs(Mathf.Sin ( (Time.time - starttime) * speed*2*speedfactor)), deltapos.z*thesine);
 				finalrotval = Quaternion.Euler (0,-180*Mathf.Sin ( (Time.time - starttime) * speed*speedfactor),-10*Mathf.Sin ( (Time.time - starttime) * speed*speedfactor));
 			} else if (actiontype == 51) {
-				float angle = Time.time - timedifference;
+				float elapsed = Time.time - timedifference;
 				// Three cuts at about 0.6, 1.2 and 1.8 s, re-armed between windows.
-				if (!damagedealt && angle > 0.6f && angle < 0.78f) {
+				if (!damagedealt && elapsed > 0.6f && elapsed < 0.78f) {
 					damagedealt = true;
 					Cut ();
 				}
-				if (angle < 1f && angle > 0.8f) {
+				if (elapsed < 1f && elapsed > 0.8f) {
 					damagedealt = false;
 				}
-				if (!damagedealt && angle > 1.2f && angle < 1.45f) {
+				if (!damagedealt && elapsed > 1.2f && elapsed < 1.45f) {
 					damagedealt = true;
 					Cut ();
 				}
-				if (angle < 1.7f && angle > 1.5f) {
+				if (elapsed < 1.7f && elapsed > 1.5f) {
 					damagedealt = false;
 				}
-				if (!damagedealt && angle > 1.8f) {
+				if (!damagedealt && elapsed > 1.8f) {
 					damagedealt = true;
 					Cut ();
 				}

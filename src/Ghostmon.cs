@@ -263,31 +263,31 @@ public class Ghostmon : MonoBehaviour {
 		// This overrides the lowest-HP target picked above. The creature whose Monster id is k
 		// takes the k-th living hero, and falls back to a random living one when there are too
 		// few.
-		List<Character> AC = Livinglist ();
-		if (AC.Count > GetComponent<Monster> ().id) {
-			target = AC [GetComponent<Monster> ().id].gameObject;
+		List<Character> livinglist = Livinglist ();
+		if (livinglist.Count > GetComponent<Monster> ().id) {
+			target = livinglist [GetComponent<Monster> ().id].gameObject;
 		} else {
-			target = AC [Random.Range(0,AC.Count)].gameObject;
+			target = livinglist [Random.Range(0,livinglist.Count)].gameObject;
 		}
 		print (actiontype + " chosen with target " + target.name);
 		StartAction ();
 	}
 
 	List<Character> Livinglist(){
-		List<Character> temp = new List<Character> ();
+		List<Character> livinglist = new List<Character> ();
 		if (BattleMenu.battleMenu.Chars.Length > 0) {
 			if (BattleMenu.battleMenu.hp1 > 0f)
-				temp.Add (BattleMenu.battleMenu.Chars[0]);
+				livinglist.Add (BattleMenu.battleMenu.Chars[0]);
 		}
 		if (BattleMenu.battleMenu.Chars.Length > 1) {
 			if (BattleMenu.battleMenu.hp2 > 0f)
-				temp.Add (BattleMenu.battleMenu.Chars[1]);
+				livinglist.Add (BattleMenu.battleMenu.Chars[1]);
 		}
 		if (BattleMenu.battleMenu.Chars.Length > 2) {
 			if (BattleMenu.battleMenu.hp3 > 0f)
-				temp.Add (BattleMenu.battleMenu.Chars[2]);
+				livinglist.Add (BattleMenu.battleMenu.Chars[2]);
 		}
-		return temp;
+		return livinglist;
 	}
 
 	/// <summary>
@@ -303,8 +303,8 @@ public class Ghostmon : MonoBehaviour {
 			// s ahead ends the wait at once, so the creature reacts sooner.
 			if (!guarddown) {
 				if (GetComponent<Monster> ().mp < abilitycosts [0] || GetComponent<Monster>().hp < 0.25f) {
-					foreach (AttackNotification blah in attacks) {
-						if ((Mathf.Abs ((Time.time + 0.3f) - blah.time) < 0.1f)) {
+					foreach (AttackNotification notification in attacks) {
+						if ((Mathf.Abs ((Time.time + 0.3f) - notification.time) < 0.1f)) {
 							i = waittime;
 							break;
 						}
@@ -339,20 +339,20 @@ public class Ghostmon : MonoBehaviour {
 
 		//default behaviour
 		if (!action) {
-			// Idle bob: an arc 0.2 units wide that repeats about every 0.9 s (speed 5 * 0.7 = 3.5
-			// rad/s).
+			// Idle bob: x sways 0.4 units wide and repeats about every 1.8 s, y every 0.9 s
+			// (speed 5 * 0.7 = 3.5 rad/s).
 			ToGo = startpos + 0.2f * new Vector3 (-Mathf.Sin ((Time.time - starttime) * speed * 0.7f + Mathf.PI), -Mathf.Pow (Mathf.Sin ((Time.time - starttime) * speed * 0.7f), 2f));
 		}
 
 		//Evade
 		else if (actiontype == -1) {
-			float s = 500f*(Time.time-starttime);
-			float n = Mathf.Sin (s/2f * Mathf.Deg2Rad);
+			float deg = 500f*(Time.time-starttime);
+			float n = Mathf.Sin (deg/2f * Mathf.Deg2Rad);
 			GetComponent<Monster> ().defensefactor = 0.75f - n;
-			if(s >= 360f){
+			if(deg >= 360f){
 				action = false;
 			} else {
-				toturn = Quaternion.Euler (0.0f,s,0.0f);
+				toturn = Quaternion.Euler (0.0f,deg,0.0f);
 				ToGo = startpos + 0.8f * new Vector3 (Mathf.Sin ((Time.time - starttime) * speed), -Mathf.Pow (Mathf.Sin ((Time.time - starttime) * speed), 2f));
 			}
 		}
@@ -361,7 +361,6 @@ public class Ghostmon : MonoBehaviour {
 		else if (actiontype == 0) {
 			actiontype = -10;
 			float S = 0.3f;
-			Vector3 V = target.transform.position - anchorpointstart;
 			float teta = ((Time.time - starttime) * speed * S) % (Mathf.PI * 2f);
 			float z = Mathf.Sin(teta);
 			if (z > 0.9f) {
@@ -375,7 +374,6 @@ public class Ghostmon : MonoBehaviour {
 		else if (actiontype == -10){
 			float S = 0.03f;
 			Vector3 V = target.transform.position - anchorpointstart;
-			float teta = ((Time.time - starttime) * speed * S) % (Mathf.PI * 2f);
 			float dT = (Time.time - starttime)/0.5f;
 			// The slash ends when the creature passes the target's x position, so it only works
 			// when the target lies to its right (+x).
@@ -535,7 +533,6 @@ public class Ghostmon : MonoBehaviour {
 		}
 		//HAMDEMIC
 		else if (actiontype == 40) {
-				float deg = 340f * (Time.time - starttime);
 				float S = 0.3f;
 				Vector3 V = -new Vector3 (5f, -1f*(Time.time-starttime)*3f/2f);
 				float z = Mathf.Sin ((Time.time - starttime) * speed * S);
@@ -555,7 +552,6 @@ public class Ghostmon : MonoBehaviour {
 		} else if (actiontype == 41) {
 			float deg = 300f * (Time.time - starttime);
 			float S = 0.6f;
-			float z = Mathf.Sin ((Time.time - starttime) * speed * S);
 			// At 300°/s the three windows open at about 0.3, 0.6 and 0.9 s. damagedealt is
 			// re-armed in the gaps between them, so each window fires once. After 1.2 s there is
 			// one more call and the creature returns.
@@ -658,7 +654,7 @@ public class Ghostmon : MonoBehaviour {
 			ToGo = startpos + new Vector3 (-1f,-10f,0f);
 		}
 		// ToGo and toturn are targets, not positions. Each fixed step covers 20% of the remaining
-		// distance and slerps 40% of the rotation, so every path below is smoothed and lags behind
+		// distance and slerps 40% of the rotation, so every path above is smoothed and lags behind
 		// the computed curve.
 		transform.position += (ToGo-transform.position) * 0.2f;
 		transform.rotation = Quaternion.Slerp (transform.rotation, toturn, 0.4f);

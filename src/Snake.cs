@@ -111,17 +111,17 @@ public class Snake : MonoBehaviour {
 	}
 
 	void Cut(){
-		GameObject gam = Instantiate(cut, transform.position + new Vector3(0f, -0.2f, 0f), cut.transform.rotation) as GameObject;
+		GameObject newcut = Instantiate(cut, transform.position + new Vector3(0f, -0.2f, 0f), cut.transform.rotation) as GameObject;
 		// Parented so the effect follows this fighter.
-		gam.transform.parent = transform;
+		newcut.transform.parent = transform;
 	}
 
 	void Hamdemic(){
-		foreach (Monster target in BattleMenu.battleMenu.Monsters){
-			GetComponent<Character>().Hurt(0, 0.05f, true, target.gameObject);
+		foreach (Monster monster in BattleMenu.battleMenu.Monsters){
+			GetComponent<Character>().Hurt(0, 0.05f, true, monster.gameObject);
 		}
-		foreach (Character target in BattleMenu.battleMenu.Chars){
-			GetComponent<Character>().Hurt(0, 0.05f, true, target.gameObject);
+		foreach (Character character in BattleMenu.battleMenu.Chars){
+			GetComponent<Character>().Hurt(0, 0.05f, true, character.gameObject);
 		}
 	}
 
@@ -278,8 +278,8 @@ public class Snake : MonoBehaviour {
 			yield return new WaitForSeconds(0.05f);
 			if (guarddown == false){
 				if (GetComponent<Monster>().mp < abilitycosts[0] || GetComponent<Monster>().hp < 0.25f){
-					foreach (AttackNotification blah in attacks){
-						if (Mathf.Abs((Time.time + 0.3f) - blah.time) < 0.1f){
+					foreach (AttackNotification notification in attacks){
+						if (Mathf.Abs((Time.time + 0.3f) - notification.time) < 0.1f){
 							i = 40;
 							break;
 						}
@@ -327,21 +327,19 @@ public class Snake : MonoBehaviour {
 				// Type 0 lasts a single step and always moves on to -10. The pose set here is only
 				// a starting nudge.
 				actiontype = -10;
-				float time = 0.3f;
-				Vector3 translation = target.transform.position - anchorpointstart;
-				float modtime = ((Time.time - starttime) * speed * time) % (2f * Mathf.PI);
+				float speedfactor = 0.3f;
+				float modtime = ((Time.time - starttime) * speed * speedfactor) % (2f * Mathf.PI);
 				float pos = Mathf.Sin(modtime);
 				if (pos > 0.9f){
 					starttime = Time.time;
 					actiontype = -10;
 				}
 				newpos = anchorpointstart;
-				rot = Quaternion.Euler(0, 0, -35 * Mathf.Sin((Time.time - starttime) * speed * time));
+				rot = Quaternion.Euler(0, 0, -35 * Mathf.Sin((Time.time - starttime) * speed * speedfactor));
 			}else if (actiontype == -10){
-				float time = 0.03f;
+				float speedfactor = 0.03f;
 				Vector3 translation = target.transform.position - anchorpointstart;
-				float modtime = ((Time.time - starttime) * speed * time) % (2f * Mathf.PI);
-				float othermodtime = (Time.time - starttime) / 0.5f;
+				float progress = (Time.time - starttime) / 0.5f;
 				// Damage lands once the body passes the target's x, and then it flies back.
 				if (transform.position.x > anchorpointend.x){
 					ATKDMG();
@@ -350,38 +348,38 @@ public class Snake : MonoBehaviour {
 					starttime = Time.time;
 					anchorpointend = transform.position;
 				}
-				newpos = anchorpointstart + new Vector3(translation.x * othermodtime, translation.y * (Time.time - starttime) / 1 + 0.5f * Mathf.Sin((Time.time - starttime) * 8f * speed * 2f * time), translation.z * othermodtime);
+				newpos = anchorpointstart + new Vector3(translation.x * progress, translation.y * (Time.time - starttime) / 1 + 0.5f * Mathf.Sin((Time.time - starttime) * 8f * speed * 2f * speedfactor), translation.z * progress);
 				rot = transform.rotation;
 			}else if (actiontype == -11){
-				float time = 0.2f;
+				float speedfactor = 0.2f;
 				Vector3 translation = target.transform.position - anchorpointstart;
-				float modtime = ((Mathf.PI / 2 + (Time.time - starttime) * speed * time)) % (2f * Mathf.PI);
+				float modtime = ((Mathf.PI / 2 + (Time.time - starttime) * speed * speedfactor)) % (2f * Mathf.PI);
 				float pos = Mathf.Sin(modtime);
 				// The phase starts at π/2, so pos falls from 1. It goes below 0 after π/2 ÷ (5 ×
 				// 0.2) ≈ 1.57 s, which ends the return.
 				if (pos < 0){
 					action = false;
 				}
-				newpos = anchorpointstart + new Vector3(translation.x * pos, translation.y * (1 - (Time.time - timedifference) / 1) + 3 * Mathf.Sin((Time.time - starttime) * speed * 2f * time), translation.z * pos);
+				newpos = anchorpointstart + new Vector3(translation.x * pos, translation.y * (1 - (Time.time - timedifference) / 1) + 3 * Mathf.Sin((Time.time - starttime) * speed * 2f * speedfactor), translation.z * pos);
 				rot = transform.rotation;
 			}else if (actiontype == 10){
-				float time = 0.1f;
-				time += 0.1f;
+				float speedfactor = 0.1f;
+				speedfactor += 0.1f;
 				// The goal is 1 unit to the right of the target's x, at the y and z recorded at
 				// start.
 				Vector3 translation = new Vector3(target.transform.position.x, anchorpointend.y, anchorpointend.z) + new Vector3(1, 0, 0) - anchorpointstart;
 				float degrees = 360f * (Time.time - starttime);
-				float modtime = ((Time.time - starttime) * speed * time) % (2f * Mathf.PI);
+				float modtime = ((Time.time - starttime) * speed * speedfactor) % (2f * Mathf.PI);
 				float pos = Mathf.Sin(modtime);
-				// With time 0.2 and speed 5 the phase moves 1 rad/s, so pos passes 0.95 at about
+				// With speedfactor 0.2 and speed 5 the phase moves 1 rad/s, so pos passes 0.95 at about
 				// 1.25 s. The slam then hits and the pause starts.
 				if (pos > 0.95f){
 					Seismic();
 					actiontype = 12;
 					starttime = Time.time;
 				}
-				newpos = anchorpointstart + new Vector3(translation.x * pos, translation.y * (Time.time - starttime) / 1 + 4 * Mathf.Abs(Mathf.Sin((Time.time - starttime) * speed * 2f * time)), translation.z * pos);
-				rot = Quaternion.Euler(0, degrees, 35 * Mathf.Sin((Time.time - starttime) * speed * time));
+				newpos = anchorpointstart + new Vector3(translation.x * pos, translation.y * (Time.time - starttime) / 1 + 4 * Mathf.Abs(Mathf.Sin((Time.time - starttime) * speed * 2f * speedfactor)), translation.z * pos);
+				rot = Quaternion.Euler(0, degrees, 35 * Mathf.Sin((Time.time - starttime) * speed * speedfactor));
 			}else if (actiontype == 11){
 				if (transform.position.y < anchorpointend.y - 2){
 					actiontype = 12;
@@ -403,25 +401,25 @@ public class Snake : MonoBehaviour {
 				rot = transform.rotation;
 			}else if (actiontype == 13){
 				// Same return as -11, but faster: 0.7 gives about 0.45 s.
-				float time = 0.7f;
+				float speedfactor = 0.7f;
 				Vector3 translation = anchorpointend - anchorpointstart;
-				float modtime = ((Mathf.PI / 2 + (Time.time - starttime) * speed * time)) % (2f * Mathf.PI);
+				float modtime = ((Mathf.PI / 2 + (Time.time - starttime) * speed * speedfactor)) % (2f * Mathf.PI);
 				float pos = Mathf.Sin(modtime);
 				if (pos < 0){
 					action = false;
 				}
-				newpos = anchorpointstart + new Vector3(translation.x * pos, translation.y * (1 - (Time.time - timedifference) / 1) + 3 * Mathf.Sin((Time.time - starttime) * speed * 2f * time), translation.z * pos);
+				newpos = anchorpointstart + new Vector3(translation.x * pos, translation.y * (1 - (Time.time - timedifference) / 1) + 3 * Mathf.Sin((Time.time - starttime) * speed * 2f * speedfactor), translation.z * pos);
 				rot = transform.rotation;
 			}else if (actiontype == 20){ //DOLL Tail
 				// A self-target spins in place instead, and the kick fires at 90°, 0.3 s in.
 				if (target == gameObject){
 					actiontype = 21;
 				}else{
-					float time = 0.3f;
+					float speedfactor = 0.3f;
 					Vector3 translation = anchorpointend + new Vector3(-2.5f, -1.5f, 0) - anchorpointstart;
-					float modtime = ((Time.time - starttime) * speed * time) % (2f * Mathf.PI);
+					float modtime = ((Time.time - starttime) * speed * speedfactor) % (2f * Mathf.PI);
 					float pos = Mathf.Sin(modtime);
-					// damagedealt limits the kick to one per swing near the peak, about 1.03 s in.
+					// damagedealt limits the kick to one per swing just before the peak, about 0.91 s in.
 					// pos going below 0 at about 2.1 s ends the swing and re-arms it.
 					if (pos > 0.98f && damagedealt == false){
 						damagedealt = true;
@@ -432,8 +430,8 @@ public class Snake : MonoBehaviour {
 						starttime = Time.time;
 						damagedealt = false;
 					}
-					newpos = anchorpointstart + new Vector3(translation.x * pos, translation.y + 2f * Mathf.Abs(Mathf.Sin((Time.time - starttime) * speed * 2f * time)), translation.z * pos);
-					rot = Quaternion.Euler(0, -180 * Mathf.Sin((Time.time - starttime) * speed * time), -10 * Mathf.Sin((Time.time - starttime) * speed * time));
+					newpos = anchorpointstart + new Vector3(translation.x * pos, translation.y + 2f * Mathf.Abs(Mathf.Sin((Time.time - starttime) * speed * 2f * speedfactor)), translation.z * pos);
+					rot = Quaternion.Euler(0, -180 * Mathf.Sin((Time.time - starttime) * speed * speedfactor), -10 * Mathf.Sin((Time.time - starttime) * speed * speedfactor));
 				}
 			}else if (actiontype == 21){
 				float degrees = 300f * (Time.time - starttime);
@@ -452,9 +450,9 @@ public class Snake : MonoBehaviour {
 				if (target == gameObject){
 					actiontype = 31;
 				}else{
-					float time = 0.3f;
+					float speedfactor = 0.3f;
 					Vector3 translation = anchorpointend + new Vector3(-2.5f, 0, 0) - anchorpointstart;
-					float modtime = ((Time.time - starttime) * speed * time) % (2f * Mathf.PI);
+					float modtime = ((Time.time - starttime) * speed * speedfactor) % (2f * Mathf.PI);
 					float pos = Mathf.Sin(modtime);
 					if (pos > 0.98f && damagedealt == false){
 						damagedealt = true;
@@ -465,8 +463,8 @@ public class Snake : MonoBehaviour {
 						starttime = Time.time;
 						damagedealt = false;
 					}
-					newpos = anchorpointstart + new Vector3(translation.x * pos, translation.y + 2f * Mathf.Abs(Mathf.Sin((Time.time - starttime) * speed * 2f * time)), translation.z * pos);
-					rot = Quaternion.Euler(0, -180 * Mathf.Sin((Time.time - starttime) * speed * time), -10 * Mathf.Sin((Time.time - starttime) * speed * time));
+					newpos = anchorpointstart + new Vector3(translation.x * pos, translation.y + 2f * Mathf.Abs(Mathf.Sin((Time.time - starttime) * speed * 2f * speedfactor)), translation.z * pos);
+					rot = Quaternion.Euler(0, -180 * Mathf.Sin((Time.time - starttime) * speed * speedfactor), -10 * Mathf.Sin((Time.time - starttime) * speed * speedfactor));
 				}
 			}else if (actiontype == 31){
 				float degrees = 300f * (Time.time - starttime);
@@ -480,28 +478,26 @@ public class Snake : MonoBehaviour {
 				rot = Quaternion.Euler(0, degrees, 0);
 				newpos = (startpos + 0.8f * new Vector3(Mathf.Sin((Time.time - starttime) * speed), -Mathf.Pow(Mathf.Sin((Time.time - starttime) * speed), 2)));
 			}else if (actiontype == 40){
-				float degrees = 340f * (Time.time - starttime);
-				float time = 0.3f;
+				float speedfactor = 0.3f;
 				Vector3 translation = -new Vector3(5, -3 * (Time.time - starttime) / 2);
-				float pos = Mathf.Sin((Time.time - starttime) * speed * time);
-				// One hit from all fighters at the peak, about 0.83 s in, and then the spin
+				float pos = Mathf.Sin((Time.time - starttime) * speed * speedfactor);
+				// One hit to all fighters at the peak, about 0.83 s in, and then the spin
 				// starts.
 				if (pos > 0.95f && damagedealt == false){
 					actiontype = 41;
 					Hamdemic();
 					anchorpointend = transform.position;
-					timedifference = -10 * Mathf.Sin((Time.time - starttime) * speed * time);
+					timedifference = -10 * Mathf.Sin((Time.time - starttime) * speed * speedfactor);
 					starttime = Time.time;
 					damagedealt = false;
 
 
 				}
-				newpos = anchorpointstart + new Vector3(translation.x * pos, translation.y + 1.5f * Mathf.Abs(Mathf.Sin((Time.time - starttime) * speed * 2f * time)));
-				rot = Quaternion.Euler(0, 0, -10 * Mathf.Sin((Time.time - starttime) * speed * time));
+				newpos = anchorpointstart + new Vector3(translation.x * pos, translation.y + 1.5f * Mathf.Abs(Mathf.Sin((Time.time - starttime) * speed * 2f * speedfactor)));
+				rot = Quaternion.Euler(0, 0, -10 * Mathf.Sin((Time.time - starttime) * speed * speedfactor));
 			}else if (actiontype == 41){
 				float degrees = 300f * (Time.time - starttime);
-				float time = 0.6f;
-				float pos = Mathf.Sin((Time.time - starttime) * speed * time);
+				float speedfactor = 0.6f;
 				// Three hits at 90 to 115°, 180 to 210° and past 270°. The gaps at 120 to 170° and
 				// 220 to 260° re-arm damagedealt. A step that skips a window skips that hit.
 				if (damagedealt == false && (degrees > 90 && degrees < 115)){
@@ -529,26 +525,26 @@ public class Snake : MonoBehaviour {
 					starttime = Time.time;
 					timedifference = Time.time;
 				}
-				newpos = anchorpointend + new Vector3(0, 1f * Mathf.Sin((Time.time - starttime) * speed * 0.5f * time));
+				newpos = anchorpointend + new Vector3(0, 1f * Mathf.Sin((Time.time - starttime) * speed * 0.5f * speedfactor));
 				rot = Quaternion.Euler(0, degrees, timedifference);
 			}else if (actiontype == 42){
-				float time = 0.7f;
+				float speedfactor = 0.7f;
 				Vector3 translation = anchorpointend - anchorpointstart;
-				float modtime = ((Mathf.PI / 2 + (Time.time - starttime) * speed * time)) % (2f * Mathf.PI);
+				float modtime = ((Mathf.PI / 2 + (Time.time - starttime) * speed * speedfactor)) % (2f * Mathf.PI);
 				float pos = Mathf.Sin(modtime);
 				if (pos < 0){
 					action = false;
 				}
-				newpos = anchorpointstart + new Vector3(translation.x * pos, translation.y * (1 - (Time.time - timedifference) / 1) + 3 * Mathf.Sin((Time.time - starttime) * speed * 2f * time), translation.z * pos);
+				newpos = anchorpointstart + new Vector3(translation.x * pos, translation.y * (1 - (Time.time - timedifference) / 1) + 3 * Mathf.Sin((Time.time - starttime) * speed * 2f * speedfactor), translation.z * pos);
 				rot = transform.rotation;
 			}
 		}
-		// Types 50 and 51 run even while dead is true, because 51 sets dead itself.
+		// Types 50 and 51 are checked outside the dead test, so they keep running if Kill sets dead.
 		if (action){
 			if (actiontype == 50){
-				float time = 0.3f;
+				float speedfactor = 0.3f;
 				Vector3 translation = new Vector3(-8, -1.5f, 0);
-				float modtime = ((Time.time - starttime) * speed * time) % (2f * Mathf.PI);
+				float modtime = ((Time.time - starttime) * speed * speedfactor) % (2f * Mathf.PI);
 				float pos = Mathf.Sin(modtime);
 				if (pos > 0.98f && damagedealt == false){
 					print ("Now");
@@ -556,33 +552,33 @@ public class Snake : MonoBehaviour {
 					timedifference = Time.time;
 					damagedealt = false;
 				}
-				newpos = anchorpointstart + new Vector3(translation.x * pos, translation.y + 2f * Mathf.Abs(Mathf.Sin((Time.time - starttime) * speed * 2f * time)), translation.z * pos);
-				rot = Quaternion.Euler(0, -180 * Mathf.Sin((Time.time - starttime) * speed * time), -10 * Mathf.Sin((Time.time - starttime) * speed * time));
+				newpos = anchorpointstart + new Vector3(translation.x * pos, translation.y + 2f * Mathf.Abs(Mathf.Sin((Time.time - starttime) * speed * 2f * speedfactor)), translation.z * pos);
+				rot = Quaternion.Euler(0, -180 * Mathf.Sin((Time.time - starttime) * speed * speedfactor), -10 * Mathf.Sin((Time.time - starttime) * speed * speedfactor));
 			}else if (actiontype == 51){
-				float othertime = Time.time - timedifference;
+				float elapsed = Time.time - timedifference;
 				// Cuts at 0.6, 1.2 and 1.8 s after the peak. The 0.8 to 1 s and 1.5 to 1.7 s
 				// windows re-arm the flag between them.
-				if (damagedealt == false && (othertime > 0.6f) && (othertime < 0.78f)){	
+				if (damagedealt == false && (elapsed > 0.6f) && (elapsed < 0.78f)){	
 					damagedealt = true;
 					Cut();
 				}
-				if ((othertime < 1f) && (othertime > 0.8f)){
+				if ((elapsed < 1f) && (elapsed > 0.8f)){
 					damagedealt = false;
 				}
-				if (damagedealt == false && (othertime > 1.2f) && (othertime < 1.45f)){
+				if (damagedealt == false && (elapsed > 1.2f) && (elapsed < 1.45f)){
 					damagedealt = true;
 					Cut();
 				}
-				if ((othertime < 1.7f) && (othertime > 1.5f)){
+				if ((elapsed < 1.7f) && (elapsed > 1.5f)){
 					damagedealt = false;
 				}
-				if (damagedealt == false && (othertime > 1.8f)){
+				if (damagedealt == false && (elapsed > 1.8f)){
 					damagedealt = true;
 					Cut();
 				}
-				float time = 0.3f;
+				float speedfactor = 0.3f;
 				newpos = transform.position + new Vector3(0, 0, 0);
-				rot = Quaternion.Euler(0, -180 * Mathf.Sin((Time.time - starttime) * speed * time), -10 * Mathf.Sin((Time.time - starttime) * speed * time));
+				rot = Quaternion.Euler(0, -180 * Mathf.Sin((Time.time - starttime) * speed * speedfactor), -10 * Mathf.Sin((Time.time - starttime) * speed * speedfactor));
 				// After 2.3 s it buffs the allies, cuts once more and leaves the battle by setting
 				// dead.
 				if ((Time.time - timedifference) > 2.3f){

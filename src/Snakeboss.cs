@@ -123,7 +123,7 @@ public class Snakeboss: MonoBehaviour {
 
 
 	void Cut () {
-		GameObject cutinstance = Instantiate(cut, transform.position + new Vector3(0f,-0.2f,00f), cut.transform.rotation) as GameObject;
+		GameObject cutinstance = Instantiate(cut, transform.position + new Vector3(0f,-0.2f,0f), cut.transform.rotation) as GameObject;
 		cutinstance.transform.parent = transform;
 	}
 
@@ -353,9 +353,9 @@ public class Snakeboss: MonoBehaviour {
 	
 	void FixedUpdate () {
 		
-		// Both flags must be false or a second wait coroutine would start every physics step;
-		// waitandaction sets doingaction and never clears it, so this only starts one while
-		// doingaction stays false.
+		// All three flags must be false. The coroutine sets doingaction on its first line, so only
+		// one wait starts per idle period; StartAction clears it again, and a new wait begins once
+		// the action also ends.
 		if (!doingaction && !action && !dead) {
 			StartCoroutine(waitandaction());
 		}
@@ -399,13 +399,12 @@ public class Snakeboss: MonoBehaviour {
 					
 					float frequency = 0.3f;
 					
-					Vector3 archdistance = target.transform.position - anchorpointstart;
 					
-					float angard = ((Time.time-starttime)*speed*frequency)%(Mathf.PI*2);
-					float valuetop = Mathf.Sin (angard);
+					float phase = ((Time.time-starttime)*speed*frequency)%(Mathf.PI*2);
+					float thesine = Mathf.Sin (phase);
 					
 					
-					if (valuetop > 0.9f) {
+					if (thesine > 0.9f) {
 						starttime = Time.time;
 						actiontype = -10;
 					}
@@ -417,8 +416,7 @@ public class Snakeboss: MonoBehaviour {
 					
 					Vector3 archdistance = target.transform.position - anchorpointstart;
 					
-					float angard = ((Time.time-starttime)*speed*frequency)%(Mathf.PI*2);
-					float angardup = ((Time.time-starttime)/0.5f);
+					float progress = ((Time.time-starttime)/0.5f);
 					
 					// Damage triggers only when the boss passes the target's x, so it assumes the
 					// target lies to the right of the start point.
@@ -434,7 +432,7 @@ public class Snakeboss: MonoBehaviour {
 						anchorpointend = transform.position;
 					}
 					
-					destination = anchorpointstart + new Vector3(archdistance.x*(angardup),(archdistance.y)*(Time.time-starttime)/(1f) + (0.5f*Mathf.Sin((Time.time-starttime)*speed*8f*frequency*2)),archdistance.z*(angardup));
+					destination = anchorpointstart + new Vector3(archdistance.x*(progress),(archdistance.y)*(Time.time-starttime)/(1f) + (0.5f*Mathf.Sin((Time.time-starttime)*speed*8f*frequency*2)),archdistance.z*(progress));
 					rotationintent = transform.rotation;
 				} else if (actiontype == -11) {
 					
@@ -442,22 +440,21 @@ public class Snakeboss: MonoBehaviour {
 					
 					Vector3 archdistance = target.transform.position - anchorpointstart;
 					
-					float angard = ((Mathf.PI/2)+(Time.time-starttime)*speed*frequency)%(Mathf.PI*2);
-					float valuetop = Mathf.Sin (angard);
+					float phase = ((Mathf.PI/2)+(Time.time-starttime)*speed*frequency)%(Mathf.PI*2);
+					float thesine = Mathf.Sin (phase);
 					
 					// Returns once the cosine-shaped arc passes a quarter cycle, about PI/2
 					// divided by speed times frequency, roughly 1.57 seconds here.
-					if (valuetop < 0) {
+					if (thesine < 0) {
 						action = false;
 					}
 					
-					destination = anchorpointstart + new Vector3(archdistance.x*valuetop,archdistance.y * (1-(Time.time-timedifference)/1f)+3f*(Mathf.Sin ((Time.time-starttime)*speed*2*frequency)),archdistance.z*valuetop);
+					destination = anchorpointstart + new Vector3(archdistance.x*thesine,archdistance.y * (1-(Time.time-timedifference)/1f)+3f*(Mathf.Sin ((Time.time-starttime)*speed*2*frequency)),archdistance.z*thesine);
 					rotationintent = transform.rotation;
 				} else if (actiontype == 10) {
 					float frequency = 0.1f;
 					frequency += 0.1f;
 					
-					Vector3 archdistance = new Vector3(target.transform.position.x,anchorpointend.y,anchorpointend.z) + new Vector3(1,0,0) - anchorpointstart;
 					
 					float timedif = Time.time - starttime;
 					
@@ -479,7 +476,7 @@ public class Snakeboss: MonoBehaviour {
 					destination = transform.position;
 					rotationintent = Quaternion.Euler (0,0,15*Mathf.Sin((Time.time-starttime)*speed*frequency*4));
 				} else if (actiontype == 11) {
-					// Move up for the big hit
+					// Move down for the big hit
 					
 					if (transform.position.y < anchorpointend.y-2) {
 						// The drop must go 2 units below the anchor before the hit; only Seismic
@@ -514,16 +511,16 @@ public class Snakeboss: MonoBehaviour {
 					
 					Vector3 archdistance = anchorpointend - anchorpointstart;
 					
-					float angard = ((Mathf.PI/2)+(Time.time-starttime)*speed*frequency)%(Mathf.PI*2);
-					float valuetop = Mathf.Sin (angard);
+					float phase = ((Mathf.PI/2)+(Time.time-starttime)*speed*frequency)%(Mathf.PI*2);
+					float thesine = Mathf.Sin (phase);
 					
-					if (valuetop < 0) {
+					if (thesine < 0) {
 						action = false;
 					}
 					
-					destination = anchorpointstart + new Vector3(archdistance.x*valuetop,
+					destination = anchorpointstart + new Vector3(archdistance.x*thesine,
 					                                             archdistance.y * (1-(Time.time-timedifference)/1f)+3f*(Mathf.Sin ((Time.time-starttime)*speed*2*frequency)),
-					                                             archdistance.z*valuetop);
+					                                             archdistance.z*thesine);
 					rotationintent = transform.rotation;
 					
 				} else if (actiontype == 20) {
@@ -538,25 +535,25 @@ public class Snakeboss: MonoBehaviour {
 						
 						Vector3 archdistance = anchorpointend + new Vector3(-2.5f,-1.5f,0) - anchorpointstart;
 						
-						float angard = ((Time.time-starttime)*speed*frequency)%(Mathf.PI*2);
-						float valuetop = Mathf.Sin (angard);
+						float phase = ((Time.time-starttime)*speed*frequency)%(Mathf.PI*2);
+						float thesine = Mathf.Sin (phase);
 						
 						// damagedealt stops the kick firing on every frame near the top of the
 						// sine; it resets when the arc returns below zero.
-						if (valuetop > 0.98f && !damagedealt) {
+						if (thesine > 0.98f && !damagedealt) {
 							damagedealt = true;
 							BattleMenu.battleMenu.Kick (target.GetComponent<Character>().id);
 						}
 						
-						if (valuetop < 0) {
+						if (thesine < 0) {
 							action = false;
 							starttime = Time.time;
 							damagedealt = false;
 						}
 						
-						destination = anchorpointstart + new Vector3(archdistance.x*valuetop,
+						destination = anchorpointstart + new Vector3(archdistance.x*thesine,
 						                                             archdistance.y+2*Mathf.Abs(Mathf.Sin((Time.time-starttime)*speed*2*frequency)),
-						                                             archdistance.z*valuetop);
+						                                             archdistance.z*thesine);
 						
 						rotationintent = Quaternion.Euler (0,-180*Mathf.Sin((Time.time-starttime)*speed*frequency),-10*Mathf.Sin((Time.time-starttime)*speed*frequency));
 					}
@@ -593,25 +590,25 @@ public class Snakeboss: MonoBehaviour {
 						
 						Vector3 archdistance = anchorpointend + new Vector3(-2.5f,0,0) - anchorpointstart;
 						
-						float angard = ((Time.time-starttime)*speed*frequency)%(Mathf.PI*2);
-						float valuetop = Mathf.Sin (angard);
+						float phase = ((Time.time-starttime)*speed*frequency)%(Mathf.PI*2);
+						float thesine = Mathf.Sin (phase);
 						
-						if (valuetop > 0.98f && !damagedealt) {
+						if (thesine > 0.98f && !damagedealt) {
 							damagedealt = true;
 							
 							Barrier ();
 							
 						}
 						
-						if (valuetop < 0) {
+						if (thesine < 0) {
 							action = false;
 							starttime = Time.time;
 							damagedealt = false;
 						}
 						
-						destination = anchorpointstart + new Vector3(archdistance.x*valuetop,
+						destination = anchorpointstart + new Vector3(archdistance.x*thesine,
 						                                             archdistance.y+2*Mathf.Abs(Mathf.Sin((Time.time-starttime)*speed*2*frequency)),
-						                                             archdistance.z*valuetop);
+						                                             archdistance.z*thesine);
 						
 						rotationintent = Quaternion.Euler (0,-180*Mathf.Sin((Time.time-starttime)*speed*frequency),-10*Mathf.Sin((Time.time-starttime)*speed*frequency));
 					}
@@ -638,18 +635,17 @@ public class Snakeboss: MonoBehaviour {
 				} else if (actiontype == 40) {
 					// Hamdemic
 
-					float degrees = (Time.time - starttime)*340;
 					
 					float frequency = 0.3f;
 					
 					Vector3 archdistance = -new Vector3(5,-3*(Time.time - starttime)/2);
 					
-					float angard = ((Time.time-starttime)*speed*frequency);
-					float valuetop = Mathf.Sin (angard);
+					float phase = ((Time.time-starttime)*speed*frequency);
+					float thesine = Mathf.Sin (phase);
 					
 					// Hitting 0.95 on the sine triggers the first spread and the spin state;
 					// timedifference then holds a tilt angle, not a time.
-					if (valuetop > 0.95f && !damagedealt) {
+					if (thesine > 0.95f && !damagedealt) {
 						actiontype = 41;
 						Hamdemic ();
 						anchorpointend = transform.position;
@@ -658,7 +654,7 @@ public class Snakeboss: MonoBehaviour {
 						damagedealt = false;
 					}
 					
-					destination = anchorpointstart + new Vector3(archdistance.x*valuetop,
+					destination = anchorpointstart + new Vector3(archdistance.x*thesine,
 					                                             archdistance.y+1.5f*Mathf.Abs(Mathf.Sin((Time.time-starttime)*speed*2*frequency)));
 					
 					rotationintent = Quaternion.Euler (0,0,-10*Mathf.Sin((Time.time-starttime)*speed*frequency));
@@ -669,8 +665,6 @@ public class Snakeboss: MonoBehaviour {
 					
 					float frequency = 0.6f;
 					
-					float angard = ((Time.time-starttime)*speed*frequency);
-					float valuetop = Mathf.Sin (angard);
 					
 					// Three hits fire in the windows near 90, 180 and 270 degrees; the gaps
 					// between reset damagedealt so each window fires once.
@@ -715,16 +709,16 @@ public class Snakeboss: MonoBehaviour {
 					
 					Vector3 archdistance = anchorpointend - anchorpointstart;
 					
-					float angard = ((Mathf.PI/2)+(Time.time-starttime)*speed*frequency)%(Mathf.PI*2);
-					float valuetop = Mathf.Sin (angard);
+					float phase = ((Mathf.PI/2)+(Time.time-starttime)*speed*frequency)%(Mathf.PI*2);
+					float thesine = Mathf.Sin (phase);
 					
-					if (valuetop < 0) {
+					if (thesine < 0) {
 						action = false;
 					}
 					
-					destination = anchorpointstart + new Vector3(archdistance.x*valuetop,
+					destination = anchorpointstart + new Vector3(archdistance.x*thesine,
 					                                             archdistance.y * (1-(Time.time-timedifference)/1f)+3f*(Mathf.Sin ((Time.time-starttime)*speed*2*frequency)),
-					                                             archdistance.z*valuetop);
+					                                             archdistance.z*thesine);
 					rotationintent = transform.rotation;
 					
 				}
@@ -742,10 +736,10 @@ public class Snakeboss: MonoBehaviour {
 				
 				Vector3 archdistance = new Vector3(-8,-1.5f,0);
 				
-				float angard = ((Time.time-starttime)*speed*frequency)%(Mathf.PI*2);
-				float valuetop = Mathf.Sin (angard);
+				float phase = ((Time.time-starttime)*speed*frequency)%(Mathf.PI*2);
+				float thesine = Mathf.Sin (phase);
 				
-				if (valuetop > 0.98f && !damagedealt) {
+				if (thesine > 0.98f && !damagedealt) {
 					print ("Now");
 					actiontype = 51;
 					
@@ -753,9 +747,9 @@ public class Snakeboss: MonoBehaviour {
 					damagedealt = false;
 				}
 				
-				destination = anchorpointstart + new Vector3(archdistance.x*valuetop,
+				destination = anchorpointstart + new Vector3(archdistance.x*thesine,
 				                                             archdistance.y+2*Mathf.Abs(Mathf.Sin((Time.time-starttime)*speed*2*frequency)),
-				                                             archdistance.z*valuetop);
+				                                             archdistance.z*thesine);
 				
 				rotationintent = Quaternion.Euler (0,-180*Mathf.Sin((Time.time-starttime)*speed*frequency),-10*Mathf.Sin((Time.time-starttime)*speed*frequency));
 				
