@@ -48,8 +48,9 @@ public class CyberdemonChan : MonoBehaviour {
 	}
 	void StartAction()
 	{
-		// timedifference and starttime are reused by the action branches as phase clocks. They are
-		// reset here so every action's curve starts at time 0.
+		// timedifference and starttime are reused by the action branches as phase clocks. Only
+		// starttime is reset here, so each action's curve starts at 0; timedifference gets the time
+		// since the last start.
 		timedifference = Time.time - starttime;
 		starttime = Time.time;
 		// damagedealt guards each hit so it fires once per window. Every action starts with it
@@ -132,8 +133,8 @@ public class CyberdemonChan : MonoBehaviour {
 	void Cut()
 	{	
 		// The effect is parented to this object so it moves with it.
-		GameObject temp4 = Instantiate(cut, transform.position + new Vector3(0,-0.2f,0), cut.transform.rotation) as GameObject;
-		temp4.transform.parent = transform;;
+		GameObject newcut = Instantiate(cut, transform.position + new Vector3(0,-0.2f,0), cut.transform.rotation) as GameObject;
+		newcut.transform.parent = transform;
 	}
 	
 	void Hamdemic()
@@ -231,11 +232,11 @@ public class CyberdemonChan : MonoBehaviour {
 		target = gameObject;
 		bool TargetedComing = false;
 		int chosenability = -1;
-		foreach (AttackNotification Attack in attacks)
+		foreach (AttackNotification notification in attacks)
 		{
 			// This treats an attack due about 0.44 s from now, give or take 0.1 s, as incoming. In
 			// that case no ability is chosen and actiontype stays -1, which means the shield spin.
-			if (Mathf.Abs(Time.time+0.44f - Attack.time) < 0.1f)
+			if (Mathf.Abs(Time.time+0.44f - notification.time) < 0.1f)
 			{
 				TargetedComing = true;
 				actiontype = -1;
@@ -290,20 +291,20 @@ public class CyberdemonChan : MonoBehaviour {
 	/// </summary>
 	List<Character> Livinglist()
 	{
-		List<Character> temp = new List<Character>();
+		List<Character> livinglist = new List<Character>();
 		if (BattleMenu.battleMenu.Chars.Length > 0 && BattleMenu.battleMenu.hp1 > 0)
 		{
-			temp.Add (BattleMenu.battleMenu.Chars[0]);
+			livinglist.Add (BattleMenu.battleMenu.Chars[0]);
 		}
 		if (BattleMenu.battleMenu.Chars.Length > 1 && BattleMenu.battleMenu.hp2 > 0)
 		{
-			temp.Add (BattleMenu.battleMenu.Chars[1]);
+			livinglist.Add (BattleMenu.battleMenu.Chars[1]);
 		}
 		if (BattleMenu.battleMenu.Chars.Length > 2 && BattleMenu.battleMenu.hp3 > 0)
 		{
-			temp.Add (BattleMenu.battleMenu.Chars[2]);
+			livinglist.Add (BattleMenu.battleMenu.Chars[2]);
 		}
-		return temp;
+		return livinglist;
 	}
 	
 	/// <summary>
@@ -323,9 +324,9 @@ public class CyberdemonChan : MonoBehaviour {
 			{
 				if (GetComponent<Monster>().mp < abilitycosts[0] || GetComponent<Monster>().hp < 0.25f)
 				{
-					foreach (AttackNotification blah in attacks)
+					foreach (AttackNotification notification in attacks)
 					{
-						if (Mathf.Abs(Time.time+0.3f - blah.time) < 0.1f)
+						if (Mathf.Abs(Time.time+0.3f - notification.time) < 0.1f)
 						{
 							i = waittime;
 							break;
@@ -387,7 +388,6 @@ public class CyberdemonChan : MonoBehaviour {
 			{
 				actiontype = -10;
 				float multiplier = 0.3f;
-				Vector3 towards = target.transform.position - anchorpointstart;
 				float pos = ((Time.time - starttime)*speed*multiplier)%(Mathf.PI*2);
 				float curvepos = Mathf.Sin(pos);
 				// Once the swing reaches 90% of its peak, the clock restarts for the charge.
@@ -404,10 +404,9 @@ public class CyberdemonChan : MonoBehaviour {
 			{
 				float multiplier = 0.03f;
 				Vector3 towards = target.transform.position - anchorpointstart;
-				float pos = ((Time.time - starttime)*speed*multiplier)%(Mathf.PI*2);
 				float curvepos = (Time.time - starttime)/0.5f;
 				// The hit lands only once the monster has passed the target's x. It then switches
-				// to the return leg, anchored at the current position.
+				// to the return leg.
 				if (transform.position.x > anchorpointend.x)
 				{
 					ATKDMG();
@@ -439,66 +438,65 @@ public class CyberdemonChan : MonoBehaviour {
 			{
 				float multiplier = 0.1f;
 				multiplier += 0.1f;
-				Vector3 towards = new Vector3(target.transform.position.x,anchorpointend.y,anchorpointend.z) + new Vector3(1,0,0) - anchorpointstart;
-				float pos = (Time.time - starttime);
+				float timer = (Time.time - starttime);
 				// Elapsed time past 1.2 s is wrapped back, so the pulse checks below fire again.
-				if (pos > 1.2f)
+				if (timer > 1.2f)
 				{
-					pos -= 1.2f;
+					timer -= 1.2f;
 				}
 				// DamageAll pulses at 0.2, 0.4, 0.6, 0.8 and 1.0 s, each hitting once in the 0.1 s
 				// after it. The next 0.1 s window clears damagedealt to re-arm the next pulse.
-				if (pos > 0.2f && pos < 0.3f && !damagedealt)
+				if (timer > 0.2f && timer < 0.3f && !damagedealt)
 				{
 					damagedealt = true;
 					DamageAll();
 				}
-				if (pos > 0.3f && pos < 0.4f)
+				if (timer > 0.3f && timer < 0.4f)
 				{
 					damagedealt = false;
 				}
 				
-				if (pos > 0.4f && pos < 0.5f && !damagedealt)
+				if (timer > 0.4f && timer < 0.5f && !damagedealt)
 				{
 					damagedealt = true;
 					DamageAll();
 				}
-				if (pos > 0.5f && pos < 0.6f)
+				if (timer > 0.5f && timer < 0.6f)
 				{
 					damagedealt = false;
 				}
 				
-				if (pos > 0.6f && pos < 0.7f && !damagedealt)
+				if (timer > 0.6f && timer < 0.7f && !damagedealt)
 				{
 					damagedealt = true;
 					DamageAll();
 				}
-				if (pos > 0.7f && pos < 0.8f)
+				if (timer > 0.7f && timer < 0.8f)
 				{
 					damagedealt = false;
 				}
 				
-				if (pos > 0.8f && pos < 0.9f && !damagedealt)
+				if (timer > 0.8f && timer < 0.9f && !damagedealt)
 				{
 					damagedealt = true;
 					DamageAll();
 				}
-				if (pos > 0.9f && pos < 1.0f)
+				if (timer > 0.9f && timer < 1.0f)
 				{
 					damagedealt = false;
 				}
 				
-				if (pos > 1.0f && pos < 1.1f && !damagedealt)
+				if (timer > 1.0f && timer < 1.1f && !damagedealt)
 				{
 					damagedealt = true;
 					DamageAll();
 				}
-				if (pos > 1.1f && pos < 1.2f)
+				if (timer > 1.1f && timer < 1.2f)
 				{
 					damagedealt = false;
 				}
 				
-				if (pos > 1.8f)
+				if (timer > 1.8f)
 				{
 					Bacteria.GetComponent<ParticleSystem>().enableEmission = false;
 					action = false;
@@ -637,7 +635,6 @@ public class CyberdemonChan : MonoBehaviour {
 			}
 			else if (actiontype == 40) // Hamdemic Bombs
 			{
-				float angle = 340*(Time.time - starttime);
 				float multiplier = 0.3f;
 				Vector3 towards = -new Vector3(5,-3*(Time.time - starttime)/2);
 				float pos = Mathf.Sin ((Time.time - starttime)*speed*multiplier);
@@ -659,7 +656,6 @@ public class CyberdemonChan : MonoBehaviour {
 			{
 				float angle = 300*(Time.time - starttime);
 				float multiplier = 0.6f;
-				float stay = Mathf.Sin ((Time.time - starttime) * speed * multiplier);
 				// The bombs fire in angle windows of about 90, 180 and 270 degrees. The gaps
 				// between them clear damagedealt so each window fires only once.
 				if (!damagedealt && angle > 90 && angle <115) // bomb 1
@@ -734,29 +730,29 @@ public class CyberdemonChan : MonoBehaviour {
 			}
 			else if (actiontype == 51)
 			{
-				float angle = (Time.time - timedifference);
+				float elapsed = (Time.time - timedifference);
 				// Cuts happen at about 0.6 s, 1.2 s and after 1.8 s, with reset windows in
 				// between. At 2.3 s the monster shields the party, cuts once more and marks itself
 				// dead.
-				if (!damagedealt && angle > 0.6f && angle < 0.78f)
+				if (!damagedealt && elapsed > 0.6f && elapsed < 0.78f)
 				{
 					damagedealt = true;
 					Cut();
 				}
-				if (angle < 1f && angle > 0.8f)
+				if (elapsed < 1f && elapsed > 0.8f)
 				{
 					damagedealt = false;
 				}
-				if (!damagedealt && angle > 1.2f && angle < 1.45f)
+				if (!damagedealt && elapsed > 1.2f && elapsed < 1.45f)
 				{
 					damagedealt = true;
 					Cut();
 				}
-				if (angle < 1.7f && angle > 1.5f)
+				if (elapsed < 1.7f && elapsed > 1.5f)
 				{
 					damagedealt = false;
 				}
-				if (!damagedealt && angle > 1.8f)
+				if (!damagedealt && elapsed > 1.8f)
 				{
 					damagedealt = true;
 					Cut ();
@@ -785,7 +781,7 @@ public class CyberdemonChan : MonoBehaviour {
 		// Each physics step closes 20% of the remaining gap, so movement eases in rather than
 		// snapping. For example, a gap of 1 unit becomes 0.8, then 0.64, and so on. Every branch
 		// above only chooses endpos and endrotation; nothing else moves the transform.
-		transform.position += (endpos - transform.position) *0.2f;;
+		transform.position += (endpos - transform.position) *0.2f;
 		transform.rotation = Quaternion.Slerp(transform.rotation,endrotation,0.4f);
 	}
 }

@@ -230,8 +230,7 @@ public class FairyForm3 : MonoBehaviour {
 			}
 		}
 		
-		List <Character>livinglist;
-		livinglist=Livinglist ();
+		List<Character> livinglist=Livinglist ();
 		// Overrides any target chosen above: the middle living character when three live, else the
 		// first; DoAction returns early when no hero stands, so the list is never empty here.
 		target=livinglist.Count==3?livinglist[1].gameObject:livinglist[0].gameObject;
@@ -326,7 +325,6 @@ public class FairyForm3 : MonoBehaviour {
 				// timer within that one frame.
 				actiontype=-10;
 				float speed2=0.3f;
-				Vector3 diff=target.transform.position-anchorpointstart;
 				float angle=(Time.time-starttime)*speed*speed2%(2*Mathf.PI);
 				float angle2=Mathf.Sin (angle);
 				if (angle2>0.9f) {
@@ -339,7 +337,6 @@ public class FairyForm3 : MonoBehaviour {
 			else if (actiontype==-10) {
 				float speed2=0.03f;
 				Vector3 diff=target.transform.position-anchorpointstart;
-				float angle=(Time.time-starttime)*speed*speed2%(2*Mathf.PI);
 				float angle2=(Time.time-starttime)/0.5f;
 				// The dash ends once the fairy passes the target's x, which assumes the target
 				// lies to the right of the start.
@@ -374,60 +371,59 @@ public class FairyForm3 : MonoBehaviour {
 				float speed2=0.1f;
 				// speed2 is 0.2 in effect.
 				speed2+=0.1f;
-				Vector3 diff=new Vector3 (target.transform.position.x,anchorpointend.y,anchorpointend.z)+new Vector3(1,0,0)-anchorpointstart;
-				float angle=Time.time-starttime;
-				// Only one wrap: past 1.2s angle restarts near 0, so the hits can fire again until
-				// the action ends at 1.8s of raw time... but the 1.8 test uses the wrapped value,
-				// which stays below 1.2 after wrapping.
-				if (angle>1.2f) {
-					angle-=1.2f;
+				float timer=Time.time-starttime;
+				// Only one wrap: past 1.2s timer restarts near 0, so the hits fire a second round; the
+				// 1.8 test uses the wrapped value, which passes 1.8 at 3.0s of raw time and ends the
+				// action.
+				if (timer>1.2f) {
+					timer-=1.2f;
 				}
 				
 				// Hits at 0.2s steps from 0.2 to 1.0, each once inside its 0.1s window (the last two
 				// checks share 1.0); the 0.1s window after each re-arms damagedealt for the next hit.
-				if (angle>0.2f && angle<0.2f+0.1f && !damagedealt) {
+				if (timer>0.2f && timer<0.2f+0.1f && !damagedealt) {
 					damagedealt=true;
 					DamageAll ();
 				}
-				if (angle>0.2f+0.1f && angle<0.2f+0.2f) {
+				if (timer>0.2f+0.1f && timer<0.2f+0.2f) {
 					damagedealt=false;
 				}
-				if (angle>0.2f+0.2f && angle<0.2f+0.3f && !damagedealt) {
+				if (timer>0.2f+0.2f && timer<0.2f+0.3f && !damagedealt) {
 					damagedealt=true;
 					DamageAll ();
 				}
-				if (angle>0.2f+0.2f+0.1f && angle<0.2f+0.2f+0.2f) {
+				if (timer>0.2f+0.2f+0.1f && timer<0.2f+0.2f+0.2f) {
 					damagedealt=false;
 				}
-				if (angle>0.2f+0.4f && angle<0.2f+0.5f && !damagedealt) {
+				if (timer>0.2f+0.4f && timer<0.2f+0.5f && !damagedealt) {
 					damagedealt=true;
 					DamageAll ();
 				}
-				if (angle>0.2f+0.4f+0.1f && angle<0.2f+0.4f+0.2f) {
+				if (timer>0.2f+0.4f+0.1f && timer<0.2f+0.4f+0.2f) {
 					damagedealt=false;
 				}
-				if (angle>0.2f+0.6f && angle<0.2f+0.7f && !damagedealt) {
+				if (timer>0.2f+0.6f && timer<0.2f+0.7f && !damagedealt) {
 					damagedealt=true;
 					DamageAll ();
 				}
-				if (angle>0.2f+0.6f+0.1f && angle<0.2f+0.6f+0.2f) {
+				if (timer>0.2f+0.6f+0.1f && timer<0.2f+0.6f+0.2f) {
 					damagedealt=false;
 				}
-				if (angle>0.2f+0.8f && angle<0.2f+0.9f && !damagedealt) {
+				if (timer>0.2f+0.8f && timer<0.2f+0.9f && !damagedealt) {
 					damagedealt=true;
 					DamageAll ();
 				}
-				if (angle>0.2f+0.8f+0.1f && angle<0.2f+0.8f+0.2f) {
+				if (timer>0.2f+0.8f+0.1f && timer<0.2f+0.8f+0.2f) {
 					damagedealt=false;
 				}
-				if (angle>1 && angle<1+0.1f && !damagedealt) {
+				if (timer>1 && timer<1+0.1f && !damagedealt) {
 					damagedealt=true;
 					DamageAll ();
 				}
-				if (angle>1+0.1f && angle<1+0.2f) {
+				if (timer>1+0.1f && timer<1+0.2f) {
 					damagedealt=false;
 				}
-				if (angle>1.8f)
+				if (timer>1.8f)
 				action=false;
 				temppos=transform.position;
 				q=Quaternion.Euler (0,0,15*Mathf.Sin ((Time.time-starttime)*speed*speed2*4));
@@ -542,7 +538,6 @@ public class FairyForm3 : MonoBehaviour {
 			}
 			else if (actiontype==40) {
 				
-				float angle=340*(Time.time-starttime);
 				float speed2=0.3f;
 				// Vertical offset grows with time: after 2s diff is (-5, 3).
 				Vector3 diff=-new Vector3(5,-3*(Time.time-starttime)/2);
@@ -563,7 +558,6 @@ public class FairyForm3 : MonoBehaviour {
 			else if (actiontype==41) {
 				float angle=300*(Time.time-starttime);
 				float speed2=0.6f;
-				float angle2=Mathf.Sin ((Time.time-starttime)*speed*speed2);
 				// Three hits in windows near 90, 180 and 270 degrees, each followed by a re-arm
 				// window; past 360 a fourth hit fires along with the switch to 42.
 				if (!damagedealt && angle>360/4 && angle<115) {
@@ -633,23 +627,23 @@ public class FairyForm3 : MonoBehaviour {
 				q=Quaternion.Euler(0,-180*Mathf.Sin ((Time.time-starttime)*speed*speed2),-10*Mathf.Sin ((Time.time-starttime)*speed*speed2));
 			}
 			else if (actiontype==51) {
-				float angle=Time.time-timedifference;
+				float elapsed=Time.time-timedifference;
 				// Cuts at about 0.6s, 1.2s and 1.8s, with re-arm windows between them.
-				if (!damagedealt && angle>0.6f && angle<0.6f+0.18f) {
+				if (!damagedealt && elapsed>0.6f && elapsed<0.6f+0.18f) {
 					damagedealt=true;
 					Cut ();
 				}
-				if (angle<1+0 && angle>0.80f) {
+				if (elapsed<1 && elapsed>0.80f) {
 					damagedealt=false;
 				}
-				if (!damagedealt && angle>1.2f && angle<1.2f+0.25f) {
+				if (!damagedealt && elapsed>1.2f && elapsed<1.2f+0.25f) {
 					damagedealt=true;
 					Cut ();
 				}
-				if (angle<1.7f && angle>1.5f) {
+				if (elapsed<1.7f && elapsed>1.5f) {
 					damagedealt=false;
 				}
-				if (!damagedealt && angle>1.8f) {
+				if (!damagedealt && elapsed>1.8f) {
 					damagedealt=true;
 					Cut ();
 				}

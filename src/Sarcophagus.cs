@@ -45,7 +45,7 @@ public class Sarcophagus : MonoBehaviour {
 	
 	private void Attack (int Target) {
 		if (!action) {
-			target = (BattleMenu.battleMenu.Monsters[Target] as MonoBehaviour).gameObject;
+			target = BattleMenu.battleMenu.Monsters[Target].gameObject;
 			actiontype = weapon;
 			StartAction();
 		}
@@ -122,8 +122,8 @@ public class Sarcophagus : MonoBehaviour {
 	}
 	
 	private void Hamdemic () {
-		foreach (Monster target in BattleMenu.battleMenu.Monsters) {
-			GetComponent<Character>().Hurt(0, 0.05f, true, target.gameObject);
+		foreach (Monster monster in BattleMenu.battleMenu.Monsters) {
+			GetComponent<Character>().Hurt(0, 0.05f, true, monster.gameObject);
 		}
 		
 		foreach (Character char2 in BattleMenu.battleMenu.Chars) {
@@ -136,7 +136,7 @@ public class Sarcophagus : MonoBehaviour {
 			timedifference = Time.time - starttime;
 			starttime = Time.time;
 			action = true;
-			actiontype = 0-1;
+			actiontype = -1;
 			anchorpointstart = transform.position;
 		}
 	}
@@ -251,7 +251,7 @@ public class Sarcophagus : MonoBehaviour {
 			target = livinglist[GetComponent<Monster>().id].gameObject;
 		}
 		
-		print(""+actiontype+" chosen with target "+target.name);
+		print(actiontype+" chosen with target "+target.name);
 		
 		StartAction();
 	}
@@ -289,8 +289,8 @@ public class Sarcophagus : MonoBehaviour {
 			if (!guarddown) {
 				
 				if (GetComponent<Monster>().mp < abilitycosts[0] || GetComponent<Monster>().hp < 0.25f) {
-					foreach (AttackNotification blah in attacks) {
-						if (Mathf.Abs (Time.time + 0.3f /* Reaction time */ - blah.time) < 0.1f) {
+					foreach (AttackNotification notification in attacks) {
+						if (Mathf.Abs (Time.time + 0.3f /* Reaction time */ - notification.time) < 0.1f) {
 							// Setting i to waittime ends the wait at once, so DoAction runs
 							// straight away.
 							i = waittime;
@@ -304,8 +304,8 @@ public class Sarcophagus : MonoBehaviour {
 	}
 	
 	private void DamageAll () {
-		foreach (Character target in BattleMenu.battleMenu.Chars) {
-			GetComponent<Monster>().Hurt(5, 0.02f, true, target.gameObject);
+		foreach (Character character in BattleMenu.battleMenu.Chars) {
+			GetComponent<Monster>().Hurt(5, 0.02f, true, character.gameObject);
 		}
 	}
 	
@@ -341,7 +341,6 @@ public class Sarcophagus : MonoBehaviour {
 					// change starttime.
 					actiontype = -10;
 					float inverse = 0.3f;
-					Vector3 diff = target.transform.position - anchorpointstart;
 					float timemod = ((Time.time - starttime)*speed*inverse) % (Mathf.PI*2);
 					float sinemod = Mathf.Sin(timemod);
 					if (sinemod > 0.9f) {
@@ -353,11 +352,9 @@ public class Sarcophagus : MonoBehaviour {
 				} else if (actiontype == -10) {
 					float inverse = 0.03f;
 					Vector3 diff = target.transform.position - anchorpointstart;
-					float timemod = ((Time.time - starttime)*speed*inverse) % (Mathf.PI*2);
 					float otherfactor = (Time.time - starttime)/0.5f;
 					// Damage lands once the unit passes the x of the target's position captured in
-					// StartAction. It then switches to the return arc (-11), anchored where it
-					// struck.
+					// StartAction. It then switches to the return arc (-11).
 					if (transform.position.x > anchorpointend.x) {
 						ATKDMG();
 						actiontype = -11;
@@ -386,10 +383,9 @@ public class Sarcophagus : MonoBehaviour {
 					float inverse = 0.1f;
 					inverse += 0.1f;
 					
-					Vector3 diff = new Vector3(target.transform.position.x, anchorpointend.y, anchorpointend.z) + new Vector3(1f, 0f, 0f) - anchorpointstart;
 					float timer = (Time.time - starttime);
-					// The timer wraps once past 1.2 seconds, so 1.3 reads as 0.1. Because of this
-					// wrap the 1.8 second end check below can never pass while this branch runs.
+					// The timer wraps once past 1.2 seconds, so 1.3 reads as 0.1. The wrap happens only
+					// once, so the 1.8 second end check passes at 3.0 seconds, after two rounds of hits.
 					if (timer > 1.2f) {
 						timer -= 1.2f;
 					}
@@ -537,7 +533,6 @@ public class Sarcophagus : MonoBehaviour {
 					rot = Quaternion.Euler(0f, factor, 0f);
 					pos = startpos + 0.8f * (new Vector3(Mathf.Sin((Time.time - starttime)*speed), -Mathf.Pow(Mathf.Sin((Time.time - starttime)*speed),2f)*1f/1f));
 				} else if (actiontype == 40) {
-					float factor = 340f * (Time.time - starttime);
 					float inverse = 0.3f;
 					Vector3 diff = -new Vector3(5f, -3f * (Time.time - starttime)/2f);
 					float sinemod = Mathf.Sin((Time.time - starttime)*speed*inverse);
@@ -559,7 +554,6 @@ public class Sarcophagus : MonoBehaviour {
 					float factor = 300f * (Time.time - starttime);
 					float inverse = 0.6f;
 					
-					float sinemod = Mathf.Sin((Time.time - starttime)*speed*inverse);
 					// Three windows, at about 90, 180 and 270 degrees, each apply one area hit,
 					// and the gaps between them re-arm the latch.
 					if (!damagedealt && factor > 90f && factor< 115f) {

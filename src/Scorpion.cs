@@ -48,8 +48,8 @@ class Scorpion : MonoBehaviour {
     starttime = Time.time;
     damagedealt = false;
     anchorpointstart = transform.position;
-    // The end anchor is taken once here; later motions aim at this snapshot even if the target
-    // moves.
+    // The end anchor is a snapshot of the target here; several branches reassign it later, and
+    // 0, -10 and -11 aim at the live target instead.
     anchorpointend = target.transform.position;
     action = true;
     // Clearing doingaction lets FixedUpdate schedule the next wait once action goes false again.
@@ -97,7 +97,7 @@ class Scorpion : MonoBehaviour {
 
   void Ability5(GameObject Target) {
     target = Target;
-    // StartAction runs before actiontype is set, so it always uses the value 50 given below.
+    // StartAction doesn't touch actiontype, so setting it afterwards is enough.
     StartAction();
     actiontype = 50;
     if (Target.GetComponent<Monster>() != null) {
@@ -110,9 +110,9 @@ class Scorpion : MonoBehaviour {
   void AttentionHog() {}
 
   void Cut() {
-    var a = Instantiate(cut, transform.position + new Vector3(0, -0.2f, 0),
+    var newcut = Instantiate(cut, transform.position + new Vector3(0, -0.2f, 0),
                         cut.transform.rotation) as GameObject;
-    a.transform.parent = transform;
+    newcut.transform.parent = transform;
   }
 
   void Hamdemic() {
@@ -181,17 +181,17 @@ class Scorpion : MonoBehaviour {
     if (dead || Livinglist().Count == 0) { doingaction = false; return; }
     actiontype = -1;
     target = gameObject;
-    var isrep = false;
+    var dodging = false;
     var ability = -1;
     foreach (var a in attacks)
       if (Mathf.Abs(Time.time + 0.44f - a.time) < 0.1f) {
-        isrep = true;
+        dodging = true;
         actiontype = -1;
       }
     // Drops only the oldest entry, so the list shrinks by at most one per action and older
     // notifications can still linger.
     if (attacks.Count > 3) attacks.RemoveAt(0);
-    if (!isrep) {
+    if (!dodging) {
       // Only abilitycosts[0] is checked; with enough MP the ability path wins and MP is spent
       // below.
       if (GetComponent<Monster>().mp >= abilitycosts[0]) {
@@ -207,14 +207,14 @@ class Scorpion : MonoBehaviour {
       actiontype = 10 * (ability + 1);
       GetComponent<Monster>().ReduceMP(abilitycosts[0]);
     }
-    var y = Livinglist();
+    var livinglist = Livinglist();
 
     // When the monster id is past the living-hero count a random living hero is picked instead;
     // DoAction returns early when no hero stands, so the list is never empty here.
-    if (GetComponent<Monster>().id >= y.Count) {
-      target = y[Random.Range(0, y.Count)].gameObject;
+    if (GetComponent<Monster>().id >= livinglist.Count) {
+      target = livinglist[Random.Range(0, livinglist.Count)].gameObject;
     } else {
-      target = y[GetComponent<Monster>().id].gameObject;
+      target = livinglist[GetComponent<Monster>().id].gameObject;
     }
     print(actiontype + " chosen with target " + target.name);
 
@@ -226,16 +226,16 @@ class Scorpion : MonoBehaviour {
   }
 
   List<Character> Livinglist() {
-    var temp = new List<Character>();
+    var livinglist = new List<Character>();
     // The hp1..hp3 checks are guarded by array length, so a party of fewer than three never
     // indexes past Chars.
     if (BattleMenu.battleMenu.Chars.Length > 0 && BattleMenu.battleMenu.hp1 > 0)
-      temp.Add(BattleMenu.battleMenu.Chars[0]);
+      livinglist.Add(BattleMenu.battleMenu.Chars[0]);
     if (BattleMenu.battleMenu.Chars.Length > 1 && BattleMenu.battleMenu.hp2 > 0)
-      temp.Add(BattleMenu.battleMenu.Chars[1]);
+      livinglist.Add(BattleMenu.battleMenu.Chars[1]);
     if (BattleMenu.battleMenu.Chars.Length > 2 && BattleMenu.battleMenu.hp3 > 0)
-      temp.Add(BattleMenu.battleMenu.Chars[2]);
-    return temp;
+      livinglist.Add(BattleMenu.battleMenu.Chars[2]);
+    return livinglist;
   }
 
   System.Collections.IEnumerator waitandaction() {
@@ -251,8 +251,8 @@ class Scorpion : MonoBehaviour {
       if (!guarddown)
         if (GetComponent<Monster>().mp < abilitycosts[0] ||
             GetComponent<Monster>().hp < 0.25f) {
-          foreach (var blah in attacks)
-            if (Mathf.Abs(Time.time + 0.3f - blah.time) < 0.1f) {
+          foreach (var notification in attacks)
+            if (Mathf.Abs(Time.time + 0.3f - notification.time) < 0.1f) {
               // Sets the loop counter to waittime so the wait ends at once when an incoming
               // attack lands about 0.3 s from now.
               i = waittime;
@@ -336,8 +336,7 @@ class Scorpion : MonoBehaviour {
         else if (actiontype == -10) {
           var timefactor = 0.03f;
           var dist = target.transform.position - anchorpointstart;
-          var xfunc = ((Time.time - starttime) * speed * timefactor) % (2 * Mathf.PI);
-          var y = ((Time.time - starttime) / 0.5f);
+          var progress = ((Time.time - starttime) / 0.5f);
           // Hits and switches to the return leg once x passes the end anchor captured at start.
           if (transform.position.x > anchorpointend.x) {
             ATKDMG();
@@ -346,7 +345,7 @@ class Scorpion : MonoBehaviour {
             starttime = Time.time;
             anchorpointend = transform.position;
           }
-          targetvec = anchorpointstart + new Vector3(dist.x * y,
+          targetvec = anchorpointstart + new Vector3(dist.x * progress,
                                                      dist.y * (Time.time - starttime) /
                                                              1 +
                                                          0.5f *
@@ -355,7 +354,7 @@ class Scorpion : MonoBehaviour {
                                                                   starttime) *
                                                                  8 * speed * 2 *
                                                                  timefactor),
-                                                     dist.z * y);
+                                                     dist.z * progress);
           targetrot = transform.rotation;
         }       // ACTIONTYPE: -10
         else if (actiontype == -11) {
@@ -548,7 +547,6 @@ class Scorpion : MonoBehaviour {
                                                     speed),
                                                 2));
         } else if (actiontype == 40) {
-          var rot = (340 * (Time.time - starttime));
           var timefactor = 0.3f;
           var dist = -new Vector3(5f, -3 * (Time.time - starttime) / 2);
           var tfunc = Mathf.Sin((Time.time - starttime) * speed * timefactor);
@@ -577,7 +575,6 @@ class Scorpion : MonoBehaviour {
         } else if (actiontype == 41) {
           var deg = 300 * (Time.time - starttime);
           var timefactor = 0.6f;
-          var tfunc = Mathf.Sin((Time.time - starttime) * speed * timefactor);
           // Three hit windows near 90, 180 and 270 degrees; the windows between them clear
           // damagedealt so each window hits once.
           if (!damagedealt && deg > 90 && deg < 90 + 25) {
@@ -631,8 +628,8 @@ class Scorpion : MonoBehaviour {
         }
       }
     }
-    // Actiontype 50 and 51 are handled outside the dead check, so the sacrifice keeps running in
-    // the step where it sets dead.
+    // Actiontype 50 and 51 are handled outside the dead check, so they keep running even after
+    // dead is set.
     if (action) {
       if (actiontype == 50) {
         var timefactor = 0.3f;
