@@ -245,9 +245,9 @@ public class CyberdemonKun : MonoBehaviour {
         starttime = Time.time + Random.Range(0f, 0.3f);
         action = false;
         speed = 5;
-        weapon = PlayerPrefs.GetInt("RBW", (int)0);
-        accessory = PlayerPrefs.GetInt("RBA", (int)0);
-        level = PlayerPrefs.GetInt("RBL", (int)1);
+        weapon = PlayerPrefs.GetInt("RBW", 0);
+        accessory = PlayerPrefs.GetInt("RBA", 0);
+        level = PlayerPrefs.GetInt("RBL", 1);
 
         dead = false;
         
@@ -408,10 +408,10 @@ public class CyberdemonKun : MonoBehaviour {
                 // 0.3 seconds away and react early.
                 if (GetComponent<Monster>().mp < abilitycosts[0] || GetComponent<Monster>().hp < 0.25f)
                 {
-                    foreach (AttackNotification blah in attacks)
+                    foreach (AttackNotification notification in attacks)
                     {
 
-                        if (((Mathf.Abs(Time.time + 0.3f - blah.time) < 0.1f)))
+                        if (((Mathf.Abs(Time.time + 0.3f - notification.time) < 0.1f)))
                         {
                             // Pushing count past waittime ends the loop right after break, so
                             // DoAction runs on the next line.
@@ -441,8 +441,8 @@ public class CyberdemonKun : MonoBehaviour {
         {
             if (!action)
             {
-                // Idle bob: a small figure-eight-like sway of up to 0.2 units around the start
-                // position.
+                // Idle bob: sine sway on x and squared sine dip on y with amplitude 0.2, so y
+                // never rises above the start position.
                 targetpos = startpos + 0.2f * (new Vector3(-Mathf.Sin((Time.time - starttime) * speed * 0.7f + Mathf.PI), -Mathf.Pow(Mathf.Sin((Time.time - starttime) * speed * 0.7f), 2)));
             }
 
@@ -472,19 +472,19 @@ public class CyberdemonKun : MonoBehaviour {
                 float modspeed = 0.5f;
                 Vector3 homing = target.transform.position - anchorpointstart;
                 
-                // test = sin of elapsed phase: it rises to 1 at the target, and the lunge ends
+                // sine = sin of elapsed phase: it rises to 1 at the target, and the lunge ends
                 // when it turns negative after half a cycle; at speed 5 and modspeed 0.5 that is
                 // about 1.26 seconds.
                 float attackcurve = ((Time.time - starttime) * speed * modspeed) % (2 * Mathf.PI);
 
-                float test = Mathf.Sin(attackcurve);
+                float sine = Mathf.Sin(attackcurve);
 
                 float attackangle = -45f * Mathf.Pow(Mathf.Cos((Time.time - starttime) * speed / 4 * modspeed), 2);
 
 
-                // damagedealt makes the hit land once near the peak even though test stays above
+                // damagedealt makes the hit land once near the peak even though sine stays above
                 // 0.98 for several steps.
-                if (!damagedealt && test > 0.98f)
+                if (!damagedealt && sine > 0.98f)
                 {
                     print("ATTACK TOOK: " + (Time.time - starttime));
                     damagedealt = true;
@@ -494,14 +494,14 @@ public class CyberdemonKun : MonoBehaviour {
                 
                 
 
-                if (test < 0)
+                if (sine < 0)
                 {
                     action = false;
                     // Reset so the idle bob resumes from phase zero instead of jumping.
                     starttime = Time.time;
                 }
 
-                targetpos = anchorpointstart + new Vector3(homing.x * test, homing.y + 2.0f * Mathf.Abs(Mathf.Sin((Time.time - starttime) * speed * 2 * modspeed)), homing.z * test);
+                targetpos = anchorpointstart + new Vector3(homing.x * sine, homing.y + 2.0f * Mathf.Abs(Mathf.Sin((Time.time - starttime) * speed * 2 * modspeed)), homing.z * sine);
                 targetrot = Quaternion.Euler(0, 0, attackangle);
             }
             else if (actiontype == -10)
@@ -509,8 +509,7 @@ public class CyberdemonKun : MonoBehaviour {
                 float modspeed = 0.03f;
                 Vector3 homing = target.transform.position - anchorpointstart;
 
-                float attackcurve = ((Time.time - starttime) * speed * modspeed) % (2 * Mathf.PI);
-                float attackcurve2 = ((Time.time - starttime) / 0.5f);
+                float linearness = ((Time.time - starttime) / 0.5f);
 
                 if (transform.position.x > anchorpointend.x)
                 {
@@ -522,7 +521,7 @@ public class CyberdemonKun : MonoBehaviour {
                 }
                 
 
-                targetpos = anchorpointstart + new Vector3(homing.x * attackcurve2, (homing.y) * (Time.time - starttime) / 1f + 0.5f * Mathf.Sin((Time.time - starttime) * 8 * speed * 2 * modspeed), homing.z * attackcurve2);
+                targetpos = anchorpointstart + new Vector3(homing.x * linearness, (homing.y) * (Time.time - starttime) / 1f + 0.5f * Mathf.Sin((Time.time - starttime) * 8 * speed * 2 * modspeed), homing.z * linearness);
                 targetrot = transform.rotation;
 
 
@@ -533,14 +532,14 @@ public class CyberdemonKun : MonoBehaviour {
                 Vector3 homing = target.transform.position - anchorpointstart;
                 float attackcurve = (Mathf.PI / 2 + (Time.time - starttime) * speed * modspeed) % (2 * Mathf.PI);
 
-                float test = Mathf.Sin(attackcurve);
+                float sine = Mathf.Sin(attackcurve);
                 
-                if (test < 0)
+                if (sine < 0)
                 {
                     action = false;
                 }
 
-                targetpos = anchorpointstart + new Vector3(homing.x * test, homing.y * (1 - (Time.time - timedifference) / 1f) + 3 * Mathf.Sin((Time.time - starttime) * speed * 2 * modspeed), homing.z * test);
+                targetpos = anchorpointstart + new Vector3(homing.x * sine, homing.y * (1 - (Time.time - timedifference) / 1f) + 3 * Mathf.Sin((Time.time - starttime) * speed * 2 * modspeed), homing.z * sine);
                 targetrot = transform.rotation;
             }
             else if (actiontype == 10)
@@ -555,11 +554,11 @@ public class CyberdemonKun : MonoBehaviour {
                 
                 float attackcurve = ((Time.time - starttime) * speed * modspeed) % (2 * Mathf.PI);
 
-                float test = Mathf.Sin(attackcurve);
+                float sine = Mathf.Sin(attackcurve);
 
                 // Near the peak of the jump, the area hit fires and the move skips straight to 12,
                 // the pause.
-                if (test > 0.95f)
+                if (sine > 0.95f)
                 {
                     
                     Seismic();
@@ -568,7 +567,7 @@ public class CyberdemonKun : MonoBehaviour {
 
                 }
 
-                targetpos = anchorpointstart + new Vector3(homing.x * test, homing.y * (Time.time - starttime) + 4 * Mathf.Abs(Mathf.Sin((Time.time - starttime) * speed * 2 * modspeed)), homing.z * test);
+                targetpos = anchorpointstart + new Vector3(homing.x * sine, homing.y * (Time.time - starttime) + 4 * Mathf.Abs(Mathf.Sin((Time.time - starttime) * speed * 2 * modspeed)), homing.z * sine);
                 targetrot = Quaternion.Euler(0, angle, 35 * Mathf.Sin((Time.time - starttime) * speed * modspeed));
 
             }
@@ -606,18 +605,18 @@ public class CyberdemonKun : MonoBehaviour {
             {
                 float modspeed = 0.7f;
                 Vector3 homing = anchorpointend - anchorpointstart;
-                // Starting the phase at pi/2 makes test begin at 1, at the landing point, and fall
+                // Starting the phase at pi/2 makes sine begin at 1, at the landing point, and fall
                 // to 0 back at the start.
                 float attackcurve = (Mathf.PI / 2 + (Time.time - starttime) * speed * modspeed) % (2 * Mathf.PI);
 
-                float test = Mathf.Sin(attackcurve);
+                float sine = Mathf.Sin(attackcurve);
 
-                if (test < 0)
+                if (sine < 0)
                 {
                     action = false;
                 }
 
-                targetpos = anchorpointstart + new Vector3(homing.x * test, homing.y * (1 - (Time.time - timedifference) / 1f) + 3 * Mathf.Sin((Time.time - starttime) * speed * 2 * modspeed), homing.z * test);
+                targetpos = anchorpointstart + new Vector3(homing.x * sine, homing.y * (1 - (Time.time - timedifference) / 1f) + 3 * Mathf.Sin((Time.time - starttime) * speed * 2 * modspeed), homing.z * sine);
                 targetrot = transform.rotation;
             }
             else if (actiontype == 20)
@@ -637,10 +636,10 @@ public class CyberdemonKun : MonoBehaviour {
 
                     float attackcurve = ((Time.time - starttime) * speed * modspeed) % (2 * Mathf.PI);
 
-                    float test = Mathf.Sin(attackcurve);
+                    float sine = Mathf.Sin(attackcurve);
 
 
-                    if (test > 0.98f && !damagedealt)
+                    if (sine > 0.98f && !damagedealt)
                     {
                         damagedealt = true;
 
@@ -649,14 +648,14 @@ public class CyberdemonKun : MonoBehaviour {
 
 
 
-                    if (test < 0)
+                    if (sine < 0)
                     {
                         action = false;
                         starttime = Time.time;
                         damagedealt = false;
                     }
 
-                    targetpos = anchorpointstart + new Vector3(homing.x * test, homing.y + 2.0f * Mathf.Abs(Mathf.Sin((Time.time - starttime) * speed * 2 * modspeed)), homing.z * test);
+                    targetpos = anchorpointstart + new Vector3(homing.x * sine, homing.y + 2.0f * Mathf.Abs(Mathf.Sin((Time.time - starttime) * speed * 2 * modspeed)), homing.z * sine);
                     targetrot = Quaternion.Euler(0, -180 * Mathf.Sin((Time.time - starttime) * speed * modspeed), -10 * Mathf.Sin((Time.time - starttime) * speed * modspeed));
                 }
                
@@ -700,23 +699,23 @@ public class CyberdemonKun : MonoBehaviour {
 
                     float attackcurve = ((Time.time - starttime) * speed * modspeed) % (2 * Mathf.PI);
 
-                    float test = Mathf.Sin(attackcurve);
+                    float sine = Mathf.Sin(attackcurve);
 
-                    if (test > 0.98f && !damagedealt)
+                    if (sine > 0.98f && !damagedealt)
                     {
                         damagedealt = true;
 
                         Barrier();
                     }
 
-                    if (test < 0)
+                    if (sine < 0)
                     {
                         action = false;
                         starttime = Time.time;
                         damagedealt = false;
                     }
 
-                    targetpos = anchorpointstart + new Vector3(homing.x * test, homing.y + 2.0f * Mathf.Abs(Mathf.Sin((Time.time - starttime) * speed * 2 * modspeed)), homing.z * test);
+                    targetpos = anchorpointstart + new Vector3(homing.x * sine, homing.y + 2.0f * Mathf.Abs(Mathf.Sin((Time.time - starttime) * speed * 2 * modspeed)), homing.z * sine);
                     targetrot = Quaternion.Euler(0, -180 * Mathf.Sin((Time.time - starttime) * speed * modspeed), -10 * Mathf.Sin((Time.time - starttime) * speed * modspeed));
                 }
                
@@ -744,17 +743,16 @@ public class CyberdemonKun : MonoBehaviour {
             }
             else if (actiontype == 40)
             {
-                float angle = 340f * (Time.time - starttime);
                 float modspeed = 0.3f;
                 
                 // Moves left and rises over time; the y part grows by 1.5 units per second.
                 Vector3 homing = -new Vector3(5f, -3 * (Time.time - starttime) / 2);
 
-                float attackcurve = Mathf.Sin((Time.time - starttime) * speed * modspeed);
+                float sine = Mathf.Sin((Time.time - starttime) * speed * modspeed);
 
 
 
-                if (attackcurve > 0.95f && !damagedealt)
+                if (sine > 0.95f && !damagedealt)
                 {
                     actiontype = 41;
                     Hamdemic();
@@ -765,7 +763,7 @@ public class CyberdemonKun : MonoBehaviour {
                     damagedealt = false;
                 }
 
-                targetpos = anchorpointstart + new Vector3(homing.x * attackcurve, homing.y + 1.5f * Mathf.Abs(Mathf.Sin((
+                targetpos = anchorpointstart + new Vector3(homing.x * sine, homing.y + 1.5f * Mathf.Abs(Mathf.Sin((
                     Time.time - starttime) * speed * 2 * modspeed)));
                 targetrot = Quaternion.Euler(0, 0, -10 * Mathf.Sin((Time.time - starttime) * speed * modspeed));
             }
@@ -774,7 +772,6 @@ public class CyberdemonKun : MonoBehaviour {
             {
                 float angle = 300 * (Time.time - starttime);
                 float modspeed = 0.6f;
-                float attackcurve = Mathf.Sin((Time.time - starttime) * speed * modspeed);
 
 
                 // Three area hits during the spin at about 90-115, 180-210 and after 270 degrees;
@@ -830,14 +827,14 @@ public class CyberdemonKun : MonoBehaviour {
                 Vector3 homing = anchorpointend - anchorpointstart;
                 float attackcurve = (Mathf.PI / 2 + (Time.time - starttime) * speed * modspeed) % (2 * Mathf.PI);
 
-                float test = Mathf.Sin(attackcurve);
+                float sine = Mathf.Sin(attackcurve);
 
-                if (test < 0)
+                if (sine < 0)
                 {
                     action = false;
                 }
 
-                targetpos = anchorpointstart + new Vector3(homing.x * test, homing.y * (1 - (Time.time - timedifference) / 1f) + 3 * Mathf.Sin((Time.time - starttime) * speed * 2 * modspeed), homing.z * test);
+                targetpos = anchorpointstart + new Vector3(homing.x * sine, homing.y * (1 - (Time.time - timedifference) / 1f) + 3 * Mathf.Sin((Time.time - starttime) * speed * 2 * modspeed), homing.z * sine);
                 targetrot = transform.rotation;
             }
         }
@@ -852,9 +849,9 @@ public class CyberdemonKun : MonoBehaviour {
 
                 float attackcurve = ((Time.time - starttime) * speed * modspeed) % (2 * Mathf.PI);
 
-                float test = Mathf.Sin(attackcurve);
+                float sine = Mathf.Sin(attackcurve);
 
-                if (test > 0.98f && !damagedealt)
+                if (sine > 0.98f && !damagedealt)
                 {
                     print("Now");
                     actiontype = 51;
@@ -864,8 +861,8 @@ public class CyberdemonKun : MonoBehaviour {
                 }
                 
 
-                targetpos = anchorpointstart + new Vector3(homing.x * test, homing.y + 2.0f * Mathf.Abs(Mathf.Sin((
-                    Time.time - starttime) * speed * 2 * modspeed)), homing.z * test);
+                targetpos = anchorpointstart + new Vector3(homing.x * sine, homing.y + 2.0f * Mathf.Abs(Mathf.Sin((
+                    Time.time - starttime) * speed * 2 * modspeed)), homing.z * sine);
                 targetrot = Quaternion.Euler(0, -180 * Mathf.Sin((Time.time - starttime) * speed * modspeed), -10 * Mathf.Sin((Time.time - starttime) * speed * modspeed));
             }
             else if (actiontype == 51)

@@ -116,7 +116,7 @@ public class FairyForm2 : MonoBehaviour
 		actiontype = 40;
 		target = Target;
 		StartAction();
-		GameObject t = Instantiate(Bacteria,Bacteria.transform.position,Bacteria.transform.rotation) as GameObject;
+		Instantiate(Bacteria,Bacteria.transform.position,Bacteria.transform.rotation);
 	}
 	
 	void Ability5(GameObject Target)
@@ -260,7 +260,7 @@ public class FairyForm2 : MonoBehaviour
 				actiontype = -1;
 			}
 		}
-		// Keeps the list to three notifications at most by dropping the oldest, one per call.
+		// Drops only the oldest entry per call, so the list can exceed four if notices arrive faster.
 		if(attacks.Count > 3)
 		{
 			attacks.RemoveAt(0);
@@ -281,20 +281,20 @@ public class FairyForm2 : MonoBehaviour
 		
 		// The living-list choice replaces whatever target was picked above; DoAction returns early
 		// when no character stands, so the list is never empty here.
-		List<Character> Charslxist = Livinglist();
+		List<Character> livinglist = Livinglist();
 		
-		if(Charslxist.Count == 3)
+		if(livinglist.Count == 3)
 		{
-			target = Charslxist[1].gameObject;
+			target = livinglist[1].gameObject;
 		}
 		else
 		{
-			target = Charslxist[0].gameObject;
+			target = livinglist[0].gameObject;
 		}
 		// Ability branch: spends 1 MP and passes 1000000 to ReduceHP for the chosen character.
 		if(doing == 0)
 		{
-			GameObject attack = Instantiate(Manager.manager.blastmaster, target.transform.position, Manager.manager.blastmaster.transform.rotation) as GameObject;
+			Instantiate(Manager.manager.blastmaster, target.transform.position, Manager.manager.blastmaster.transform.rotation);
 			GetComponent<Monster>().ReduceMP(1);
 			
 			BattleMenu.battleMenu.ReduceHP(1000000,target.GetComponent<Character>().id);
@@ -342,8 +342,8 @@ public class FairyForm2 : MonoBehaviour
 	{
 		doingaction = true;
 		// Half of the time the wait ignores incoming attacks.
-		bool guarddown = UnityEngine.Random.Range(0,2)==0;
-		int waittime = UnityEngine.Random.Range(58,58);
+		bool guarddown = Random.Range(0,2)==0;
+		int waittime = Random.Range(58,58);
 		for(int i = 0; i < waittime; i++)
 		{
 			yield return new WaitForSeconds(0.05f);
@@ -388,10 +388,9 @@ public class FairyForm2 : MonoBehaviour
 		{
 			StartCoroutine(waitandaction());
 		}
-		Vector3 posdif = Vector3.zero;
 		
-		// Dead pose is offset and turned 270 degrees on z, but line 805 overrides the position
-		// later in the step.
+		// Dead pose is offset and turned 270 degrees on z, but the dead check at the end of the
+		// step overrides the position.
 		Vector3 newpos = dead? startpos + new Vector3(1,-2,0) : startpos;
 		Quaternion newrot = dead? Quaternion.Euler(0,0,270): Quaternion.Euler(0,0,0);
 		if(!dead)
@@ -399,14 +398,11 @@ public class FairyForm2 : MonoBehaviour
 			if(action == false)
 			{
 				// Idle bob with amplitude 0.2 around startpos.
-				newpos = startpos + 0.2f*new Vector3(-Mathf.Sin((Time.time-starttime)*(speed)*0.7f+180*Mathf.PI/180), -Mathf.Pow(Mathf.Sin((Time.time-starttime)*(speed)*0.7f),2));
+				newpos = startpos + 0.2f*new Vector3(-Mathf.Sin((Time.time-starttime)*(speed)*0.7f+Mathf.PI), -Mathf.Pow(Mathf.Sin((Time.time-starttime)*(speed)*0.7f),2));
 			}
 			
 			else if(actiontype == -1)
 			{
-				float difference;
-				Vector3 newpos2;
-				float angle;
 				float angle2 = 500*(Time.time-starttime);		
 				// Defence factor starts at 0.75 and falls to -0.25 at the half spin (angle2 180)
 				// before rising again.
@@ -414,7 +410,6 @@ public class FairyForm2 : MonoBehaviour
 				// The spin runs 500 degrees per second, so the guard lasts 0.72 seconds.
 				if(angle2 >= 360)
 				{
-					difference = 0;
 					action = false;
 				}
 				else
@@ -429,10 +424,9 @@ public class FairyForm2 : MonoBehaviour
 				// Overwritten at once, so this wind-up state lasts one step and moves straight to
 				// the flight in -10.
 				actiontype = -10;
-				float diff = 0.3f;
-				Vector3 anchpos = target.transform.position - anchorpointstart;
+				float speedIncreaseFactor = 0.3f;
 				
-				float mod = ((Time.time-starttime)*speed*diff)%(2*Mathf.PI);
+				float mod = ((Time.time-starttime)*speed*speedIncreaseFactor)%(2*Mathf.PI);
 				float sin = Mathf.Sin(mod);
 				if(sin > 0.9f)
 				{
@@ -440,16 +434,15 @@ public class FairyForm2 : MonoBehaviour
 					actiontype = -10;
 				}
 				newpos = anchorpointstart;
-				newrot = Quaternion.Euler(0,0,-35f*Mathf.Sin((Time.time-starttime)*(speed)*diff));
+				newrot = Quaternion.Euler(0,0,-35f*Mathf.Sin((Time.time-starttime)*(speed)*speedIncreaseFactor));
 			}
 			else if(actiontype == -10)
 			{
-				float diff = 0.03f;
+				float speedIncreaseFactor = 0.03f;
 				Vector3 anchpos = target.transform.position - anchorpointstart;
 				
-				float mod = ((Time.time-starttime)*speed*diff)%(2*Mathf.PI);
 				
-				float ammo = (Time.time-starttime)/(0.5f);
+				float linearness = (Time.time-starttime)/(0.5f);
 				// Damage lands once the fairy passes the target's x; the return state -11 then
 				// starts from where it stopped.
 				if(transform.position.x > anchorpointend.x)
@@ -461,34 +454,33 @@ public class FairyForm2 : MonoBehaviour
 					starttime = Time.time;
 					anchorpointend = transform.position;
 				}
-				newpos = anchorpointstart + new Vector3(anchpos.x*(ammo),anchpos.y*((Time.time-starttime)/1)+0.5f*Mathf.Sin((Time.time-starttime)*8*speed*2*diff),anchpos.z*ammo);
+				newpos = anchorpointstart + new Vector3(anchpos.x*(linearness),anchpos.y*((Time.time-starttime)/1)+0.5f*Mathf.Sin((Time.time-starttime)*8*speed*2*speedIncreaseFactor),anchpos.z*linearness);
 				
 				newrot = transform.rotation;
 			}
 			else if(actiontype == -11)
 			{
-				float diff = 0.2f;
+				float speedIncreaseFactor = 0.2f;
 				Vector3 anchpos = target.transform.position - anchorpointstart;
 				
-				float mod = ((90*Mathf.PI/180+(Time.time-starttime)*speed*diff))%(2*Mathf.PI);
+				float mod = ((90*Mathf.PI/180+(Time.time-starttime)*speed*speedIncreaseFactor))%(2*Mathf.PI);
 				float sin = Mathf.Sin(mod);
 
 				if(sin < 0)
 				{
 					action = false;
 				}
-				newpos = anchorpointstart + new Vector3(anchpos.x*sin,anchpos.y*(1-(Time.time-timedifference)/1)+3*Mathf.Sin((Time.time-starttime)*speed*2*diff),anchpos.z*sin);
+				newpos = anchorpointstart + new Vector3(anchpos.x*sin,anchpos.y*(1-(Time.time-timedifference)/1)+3*Mathf.Sin((Time.time-starttime)*speed*2*speedIncreaseFactor),anchpos.z*sin);
 				newrot = transform.rotation;
 			}
 			else if(actiontype == 10)
 			{
 				float speedIncreaseFactor = 0.1f;
 				speedIncreaseFactor += 0.1f;
-				Vector3 anchpos = new Vector3(target.transform.position.x,anchorpointend.y,anchorpointend.z)+new Vector3(1,0)-anchorpointstart;
 				float time = Time.time-starttime;
 				
 				// time wraps once after 1.2 seconds, so the five hits at 0.2, 0.4, 0.6, 0.8 and
-				// 1.0 can repeat; the 1.8 end check is then never reached while time is below 2.4.
+				// 1.0 can repeat; the 1.8 end check is then first met at 3 seconds elapsed.
 				if(time > 1.2f)
 				{
 					time -= 1.2f;
@@ -695,7 +687,6 @@ public class FairyForm2 : MonoBehaviour
 			
 			else if(actiontype == 40)
 			{
-				float angle = 340*(Time.time-starttime);		
 				float speedIncreaseFactor = 0.3f;
 				Vector3 dif = -new Vector3(5,-3f*(Time.time-starttime)/2);
 				float sin = Mathf.Sin((Time.time-starttime)*speed*speedIncreaseFactor);
@@ -720,7 +711,6 @@ public class FairyForm2 : MonoBehaviour
 				float angle = 300*(Time.time-starttime);
 				
 				float speedIncreaseFactor = 0.6f;	
-				float sin = Mathf.Sin((Time.time-starttime)*speed*speedIncreaseFactor);
 				// Three hits at about 90, 180 and 270 degrees, each rearmed in the gap that
 				// follows; crossing 360 adds a fourth before the return in 42.
 				if(damagedealt == false && angle > 90 && angle < 90+25)
@@ -805,33 +795,33 @@ public class FairyForm2 : MonoBehaviour
 			else if(actiontype == 51)
 			{
 				
-				float dif = Time.time-timedifference;
+				float elapsed = Time.time-timedifference;
 				
 				// Each cut fires once inside its window; damagedealt is cleared in the gaps near
 				// 1.0 and 1.7 seconds so the next window can fire.
-				if(damagedealt == false && dif > 0.6f && dif < 0.6f+0.18f)
+				if(damagedealt == false && elapsed > 0.6f && elapsed < 0.6f+0.18f)
 				{
 					damagedealt = true;
 					Cut();
 				}
 				
-				if(dif < 1f && dif > 1f-0.2f)
+				if(elapsed < 1f && elapsed > 1f-0.2f)
 				{
 					damagedealt = false;
 				}
 				
-				if(damagedealt == false && dif > 1.2f && dif < 1.2f+0.25f)
+				if(damagedealt == false && elapsed > 1.2f && elapsed < 1.2f+0.25f)
 				{
 					damagedealt = true;
 					Cut();
 				}
 				
-				if(dif < 1.7f && dif > 1.7f-0.2f)
+				if(elapsed < 1.7f && elapsed > 1.7f-0.2f)
 				{
 					damagedealt = false;
 				}
 				
-				if(damagedealt == false && dif > 1.8f)
+				if(damagedealt == false && elapsed > 1.8f)
 				{
 					damagedealt = true;
 					Cut();
@@ -846,7 +836,7 @@ public class FairyForm2 : MonoBehaviour
 				newrot = Quaternion.Euler(0,-180*Mathf.Sin((Time.time-starttime)*(speed)*speedIncreaseFactor),-10*Mathf.Sin((Time.time-starttime)*(speed)*speedIncreaseFactor));
 				
 				// After 2.3 seconds the move ends by shielding the other characters, cutting once
-				// more and setting dead, which parks this object off to the side.
+				// more and setting dead, which parks this object far below its start.
 				if(Time.time - timedifference > 2.3f)
 				{
 					DoubleBuff();
@@ -864,10 +854,9 @@ public class FairyForm2 : MonoBehaviour
 		{
 			newpos = startpos + new Vector3(-1,-10);
 		}
-		posdif = newpos - transform.position;
 		// Each step covers 20% of the remaining gap, so positions are approached, never set; a
 		// pose computed from transform.position drifts rather than jumps.
-		transform.position += (posdif)*0.2f;
+		transform.position += (newpos - transform.position)*0.2f;
 		// Rotation also eases 40% per step toward newrot, so a state that sets newrot to the
 		// current rotation holds it in place.
 		transform.rotation = Quaternion.Slerp(transform.rotation,newrot,0.4f);

@@ -171,8 +171,8 @@ public class FairyMonster : MonoBehaviour
 	
 	private void Cut()
 	{
-		GameObject aa = Instantiate(cut, transform.position + new Vector3(0f, -0.2f, 0f), cut.transform.rotation) as GameObject;
-		aa.transform.parent = transform;
+		GameObject cutter = Instantiate(cut, transform.position + new Vector3(0f, -0.2f, 0f), cut.transform.rotation) as GameObject;
+		cutter.transform.parent = transform;
 	}
 
 	
@@ -332,8 +332,8 @@ public class FairyMonster : MonoBehaviour
 		// Overrides the lowest-HP target chosen above with a random living hero. Random.Range with
 		// ints excludes the top, so indices stay in range; DoAction returns early when no hero
 		// stands, so the list is never empty here.
-		List<Character> T = Livinglist();
-		target = T[UnityEngine.Random.Range(0, T.Count)].gameObject;
+		List<Character> livinglist = Livinglist();
+		target = livinglist[Random.Range(0, livinglist.Count)].gameObject;
 		
 		print(actiontype + " chosen with target " + target.name);
 		
@@ -348,13 +348,13 @@ public class FairyMonster : MonoBehaviour
 	
 	List<Character> Livinglist()
 	{
-		List<Character> T = new List<Character>();
+		List<Character> livinglist = new List<Character>();
 		
 		if(BattleMenu.battleMenu.Chars.Length > 0)
 		{
 			if(BattleMenu.battleMenu.hp1 > 0)
 			{
-				T.Add(BattleMenu.battleMenu.Chars[0]);
+				livinglist.Add(BattleMenu.battleMenu.Chars[0]);
 			}
 		}
 		
@@ -362,7 +362,7 @@ public class FairyMonster : MonoBehaviour
 		{
 			if(BattleMenu.battleMenu.hp2 > 0)
 			{
-				T.Add(BattleMenu.battleMenu.Chars[1]);
+				livinglist.Add(BattleMenu.battleMenu.Chars[1]);
 			}
 		}
 		
@@ -370,20 +370,20 @@ public class FairyMonster : MonoBehaviour
 		{
 			if(BattleMenu.battleMenu.hp3 > 0)
 			{
-				T.Add(BattleMenu.battleMenu.Chars[2]);
+				livinglist.Add(BattleMenu.battleMenu.Chars[2]);
 			}
 		}
 		
-		return T;
+		return livinglist;
 	}
 	
 	IEnumerator waitandaction()
 	{
 		doingaction = true;
 		// A coin flip decides whether this wait can be cut short by an incoming attack.
-		bool guarddown = UnityEngine.Random.Range(0, 2) == 0;
+		bool guarddown = Random.Range(0, 2) == 0;
 		// 10 to 19 steps of 0.05 s, a 0.5 to 0.95 s wait.
-		int waittime = UnityEngine.Random.Range(10, 20);
+		int waittime = Random.Range(10, 20);
 		for(int i = 0; i < waittime; i++)
 		{
 			yield return new WaitForSeconds(0.05f);
@@ -494,7 +494,6 @@ public class FairyMonster : MonoBehaviour
 				
 				Vector3 pos = target.transform.position - anchorpointstart;
 				
-				float angle = (Time.time - starttime)*speed*speeds % (2*Mathf.PI);
 				
 				float linearness = (Time.time - starttime)/0.5f;
 				
@@ -739,7 +738,6 @@ public class FairyMonster : MonoBehaviour
 			
 			else if(actiontype == 40)//HamAttack1
 			{
-				float angle = 340f*(Time.time - starttime);
 				float speeds = 0.3f;
 				// y offset grows with elapsed time, so the arc climbs while it swings left by up
 				// to 5 units.
@@ -769,7 +767,6 @@ public class FairyMonster : MonoBehaviour
 			{
 				float angle = 300f*(Time.time - starttime);
 				float speeds = 0.6f;
-				float sine = Mathf.Sin((Time.time - starttime)*speed*speeds);
 				
 				// Three windows at 90 to 115, 180 to 210 and past 270 degrees, each re-armed by a
 				// gap where damagedealt is cleared; a fourth hit fires as the phase ends past 360.
@@ -837,8 +834,8 @@ public class FairyMonster : MonoBehaviour
 			}
 		}
 			
-		// Actiontypes 50 and 51 run whether or not dead is set, so they can finish after 51 sets
-		// dead.
+		// Actiontypes 50 and 51 run whether or not dead is set, so these phases keep running
+		// even while dead.
 		if(action)//Universal action
 		{
 			if(actiontype == 50)
@@ -867,28 +864,28 @@ public class FairyMonster : MonoBehaviour
 			}
 			else if(actiontype == 51)
 			{
-				float angle = Time.time - timedifference;
+				float elapsed = Time.time - timedifference;
 				// Three cuts at about 0.6, 1.2 and 1.8 s after timedifference, each re-armed in
 				// the gap between windows.
-				if(!damagedealt && angle > 0.6f && angle < 0.78f)
+				if(!damagedealt && elapsed > 0.6f && elapsed < 0.78f)
 				{
 					damagedealt = true;
 					Cut();
 				}
-				if(angle < 1f && angle > 0.8f)
+				if(elapsed < 1f && elapsed > 0.8f)
 				{
 					damagedealt = false;
 				}
-				if(!damagedealt && angle > 1.2f && angle < 1.45f)
+				if(!damagedealt && elapsed > 1.2f && elapsed < 1.45f)
 				{
 					damagedealt = true;
 					Cut();
 				}
-				if(angle < 1.7f && angle > 1.5f)	
+				if(elapsed < 1.7f && elapsed > 1.5f)	
 				{
 					damagedealt = false;
 				}
-				if(!damagedealt && angle > 1.8f)
+				if(!damagedealt && elapsed > 1.8f)
 				{
 					damagedealt = true;
 					Cut();

@@ -147,10 +147,9 @@ public class Hellhound : MonoBehaviour
     }
     void Cut()
     {
-        GameObject tmp;
         // Spawned slightly below this creature and parented to it so it follows the body.
-        tmp = Instantiate(cut, transform.position + new Vector3(0, -0.2f, 0), cut.transform.rotation) as GameObject;
-        tmp.transform.parent = transform;
+        GameObject newcut = Instantiate(cut, transform.position + new Vector3(0, -0.2f, 0), cut.transform.rotation) as GameObject;
+        newcut.transform.parent = transform;
     }
     void Hamdemic()
     {
@@ -282,29 +281,29 @@ public class Hellhound : MonoBehaviour
 
         // Overrides any target picked above with a random living party member; DoAction returns
         // early when none is alive, so the list is never empty here.
-        List<Character> x = Livinglist();
-        target = x[Random.Range(0, x.Count)].gameObject;
+        List<Character> livinglist = Livinglist();
+        target = livinglist[Random.Range(0, livinglist.Count)].gameObject;
         print(actiontype + " chosen with target " + target.name);
         StartAction();
     }
     List<Character> Livinglist()
     {
-        List<Character> y = new List<Character>();
+        List<Character> livinglist = new List<Character>();
         // Slots are checked against hp1 to hp3 by index, so at most three party members are
         // covered.
         if (BattleMenu.battleMenu.Chars.Length > 0 && BattleMenu.battleMenu.hp1 > 0)
         {
-            y.Add(BattleMenu.battleMenu.Chars[0]);
+            livinglist.Add(BattleMenu.battleMenu.Chars[0]);
         }
         if (BattleMenu.battleMenu.Chars.Length > 1 && BattleMenu.battleMenu.hp2 > 0)
         {
-            y.Add(BattleMenu.battleMenu.Chars[1]);
+            livinglist.Add(BattleMenu.battleMenu.Chars[1]);
         }
         if (BattleMenu.battleMenu.Chars.Length > 2 && BattleMenu.battleMenu.hp3 > 0)
         {
-            y.Add(BattleMenu.battleMenu.Chars[2]);
+            livinglist.Add(BattleMenu.battleMenu.Chars[2]);
         }
-        return y;
+        return livinglist;
     }
     /// <summary>
     /// Idle wait before a move; doingaction blocks FixedUpdate from starting another copy.
@@ -337,7 +336,7 @@ public class Hellhound : MonoBehaviour
                 }
             }
         }
-        // Always reached once the loop ends, even if StopAllCoroutines later cancels nothing.
+        // DoAction runs once the loop ends, whether the wait ran out or was cut short.
         DoAction();
     }
     void DamageAll()
@@ -354,39 +353,36 @@ public class Hellhound : MonoBehaviour
         {
             StartCoroutine(waitandaction());
         }
-        Vector3 pos = new Vector3();
         // Default pose; the state branches below replace it when alive.
-        pos = dead ? startpos + new Vector3(1, -2, 0) : startpos;
-        Quaternion rot = new Quaternion();
-        rot = dead ? Quaternion.Euler(0, 0, 270) : Quaternion.Euler(0, 0, 0);
+        Vector3 pos = dead ? startpos + new Vector3(1, -2, 0) : startpos;
+        Quaternion rot = dead ? Quaternion.Euler(0, 0, 270) : Quaternion.Euler(0, 0, 0);
         if (!dead)
         {
             if (!action)
             {
                 // Idle bob: sine sway on x and squared sine dip on y with amplitude 0.2, so y
                 // never rises above startpos.
-                pos = startpos + 0.2f * new Vector3(-Mathf.Sin((Time.time - starttime) * speed * 0.7f + 3.1415926535f), -Mathf.Pow((Mathf.Sin((Time.time - starttime) * speed * 0.7f)), 2));
+                pos = startpos + 0.2f * new Vector3(-Mathf.Sin((Time.time - starttime) * speed * 0.7f + Mathf.PI), -Mathf.Pow((Mathf.Sin((Time.time - starttime) * speed * 0.7f)), 2));
             }
             else if (actiontype == -1) //guard
             {
                 // Guard spins 500 degrees per second and ends after one turn, about 0.72 s.
-                float x = 500f * (Time.time - starttime);
+                float angle = 500f * (Time.time - starttime);
                 // Defense factor runs from 0.75 down to -0.25 at the half turn, then back up.
-                GetComponent<Monster>().defensefactor = 0.75f - Mathf.Sin((x / 2) * Mathf.Deg2Rad);
-                if (x >= 360)
+                GetComponent<Monster>().defensefactor = 0.75f - Mathf.Sin((angle / 2) * Mathf.Deg2Rad);
+                if (angle >= 360)
                 {
                     action = false;
                 }
                 else
                 {
-                    rot = Quaternion.Euler(0, x, 0);
+                    rot = Quaternion.Euler(0, angle, 0);
                     pos = startpos + 0.8f * new Vector3(Mathf.Sin((Time.time - starttime) * speed), -Mathf.Pow((Mathf.Sin((Time.time - starttime) * speed)), 2));
                 }
             }
             else if (actiontype == 0) //auto attack
             {
                 float unit = 0.5f;
-                Vector3 change = target.transform.position - anchorpointstart;
                 // Windup leans back until the sine passes 0.9, then switches to the lunge.
                 float t = (Time.time - starttime) * speed * unit % (2 * Mathf.PI);
                 float s = Mathf.Sin(t);
@@ -403,7 +399,6 @@ public class Hellhound : MonoBehaviour
             {
                 float unit = 0.6f;
                 Vector3 change = target.transform.position - anchorpointstart;
-                float t = (Time.time - starttime) * speed * unit / 2 % (2 * Mathf.PI);
                 float s = (Time.time - starttime) / 0.5f;
                 // The lunge hits once the body passes the target's x, which a target on the left
                 // already satisfies at the first step.
@@ -440,8 +435,6 @@ public class Hellhound : MonoBehaviour
             {
                 float unit = 0.1f;
                 unit += 0.1f;
-                // Aims one unit to the right of the target's x at the stored height.
-                Vector3 change = new Vector3(target.transform.position.x, anchorpointend.y, anchorpointend.z) + new Vector3(1, 0, 0) - anchorpointstart;
                 float t = Time.time - starttime;
                 // Folds time past 1.2 s back once, so the first hit window may fire again after
                 // 1.4 s.
@@ -582,17 +575,17 @@ public class Hellhound : MonoBehaviour
             {
                 // Spin of 300 degrees per second; the kick lands past 90 and the move ends at 360,
                 // about 1.2 s.
-                float x = 300f * (Time.time - starttime);
-                if (!damagedealt && x > 90)
+                float angle = 300f * (Time.time - starttime);
+                if (!damagedealt && angle > 90)
                 {
                     damagedealt = true;
                     BattleMenu.battleMenu.Kick(target.GetComponent<Character>().id);
                 }
-                if (x >= 360)
+                if (angle >= 360)
                 {
                     action = false;
                 }
-                rot = Quaternion.Euler(0, x, 0);
+                rot = Quaternion.Euler(0, angle, 0);
                 pos = startpos + 0.8f * new Vector3(Mathf.Sin((Time.time - starttime) * speed), -Mathf.Pow((Mathf.Sin((Time.time - starttime) * speed)), 2));
             }
             else if (actiontype == 30)
@@ -626,22 +619,21 @@ public class Hellhound : MonoBehaviour
             }
             else if (actiontype == 31)
             {
-                float x = 300f * (Time.time - starttime);
-                if (!damagedealt && x > 90)
+                float angle = 300f * (Time.time - starttime);
+                if (!damagedealt && angle > 90)
                 {
                     damagedealt = true;
                     Barrier();
                 }
-                if (x >= 360)
+                if (angle >= 360)
                 {
                     action = false;
                 }
-                rot = Quaternion.Euler(0, x, 0);
+                rot = Quaternion.Euler(0, angle, 0);
                 pos = startpos + 0.8f * new Vector3(Mathf.Sin((Time.time - starttime) * speed), -Mathf.Pow((Mathf.Sin((Time.time - starttime) * speed)), 2));
             }
             else if (actiontype == 40)
             {
-                float x = 340f * (Time.time - starttime);
                 float unit = 0.3f;
                 // y offset grows over time, so the arc drifts upward as it runs.
                 Vector3 change = -new Vector3(5, -3 * (Time.time - starttime) / 2);
@@ -663,39 +655,38 @@ public class Hellhound : MonoBehaviour
             }
             else if (actiontype == 41)
             {
-                float x = 300f * (Time.time - starttime);
+                float angle = 300f * (Time.time - starttime);
                 float unit = 0.6f;
-                float s = Mathf.Sin((Time.time - starttime) * speed * unit);
                 // Three hits within one 300 degree per second turn, each reset in the gap between
                 // windows.
-                if (!damagedealt && x > 90 && x < 115)
+                if (!damagedealt && angle > 90 && angle < 115)
                 {
                     print("Ham1");
                     damagedealt = true;
                     Hamdemic();
                 }
-                else if (x > 120 && x < 170)
+                else if (angle > 120 && angle < 170)
                 {
                     damagedealt = false;
                 }
-                else if (!damagedealt && x > 180 && x < 210)
+                else if (!damagedealt && angle > 180 && angle < 210)
                 {
                     print("Ham2");
                     damagedealt = true;
                     Hamdemic();
                 }
-                else if (x > 220 && x < 260)
+                else if (angle > 220 && angle < 260)
                 {
                     damagedealt = false;
                 }
-                else if (!damagedealt && x > 270)
+                else if (!damagedealt && angle > 270)
                 {
                     print("Ham3");
                     damagedealt = true;
                     Hamdemic();
                 }
                 // A last hit at the end of the turn, then the descent.
-                if (x > 360)
+                if (angle > 360)
                 {
                     Hamdemic();
                     actiontype = 42;
@@ -704,7 +695,7 @@ public class Hellhound : MonoBehaviour
                     timedifference = Time.time;
                 }
                 pos = anchorpointend + new Vector3(0f, (1) * Mathf.Sin((Time.time - starttime) * speed * 0.5f * unit));
-                rot = Quaternion.Euler(0, x, timedifference);
+                rot = Quaternion.Euler(0, angle, timedifference);
             }
             else if (actiontype == 42) //coming down
             {
@@ -746,29 +737,29 @@ public class Hellhound : MonoBehaviour
             else if (actiontype == 51)
             {
                 // Seconds since the cut sequence began: cuts near 0.6, 1.2 and 1.8 s.
-                float x = Time.time - timedifference;
-                if (!damagedealt && x > 0.6f && x < 0.78f)
+                float elapsed = Time.time - timedifference;
+                if (!damagedealt && elapsed > 0.6f && elapsed < 0.78f)
                 {
                     damagedealt = true;
                     Cut();
                 }
-                if (x < 1 && x > 0.8f)
+                if (elapsed < 1 && elapsed > 0.8f)
                 {
                     damagedealt = false;
                 }
-                if (!damagedealt && x > 1.2f && x < 1.45f)
+                if (!damagedealt && elapsed > 1.2f && elapsed < 1.45f)
                 {
                     damagedealt = true;
                     Cut();
                 }
 
 
-                if (x < 1.7f && x > 1.5f)
+                if (elapsed < 1.7f && elapsed > 1.5f)
                 {
                     damagedealt = false;
                 }
 
-                if (!damagedealt && x > 1.8f)
+                if (!damagedealt && elapsed > 1.8f)
                 {
                     damagedealt = true;
                     Cut();
