@@ -534,9 +534,9 @@ public class BattleMenu : MonoBehaviour
     /// <summary>
     /// Handles a click on a menu option. Id 0 is a plain attack, 1 defends, 2 opens the spellbook,
     /// 8 closes it, and 3 to 7 are spells. For spells, option.target becomes choose: 1 picks one
-    /// hero or monster, 2 one hero, 3 targets all enemies, 4 all allies, 5 everyone, 6 self with enemies, and 7 self
-    /// with allies. Choose 0 means picking a monster for a plain attack, and -1 means nothing is
-    /// pending.
+    /// hero or monster, 2 one hero, 3 targets all enemies, 4 all allies, 5 everyone, 6 self with
+    /// enemies, and 7 self with allies. Choose 0 means picking a monster for a plain attack, and -1
+    /// means nothing is pending.
     /// </summary>
     private void Activate(BattleOption option)
     {
